@@ -1,0 +1,7 @@
+namespace ReqIFExchange.Controllers.Params
+{
+    public class CTTImportCommitParams
+    {
+        public string ESigID { get; set; }
+    }
+}

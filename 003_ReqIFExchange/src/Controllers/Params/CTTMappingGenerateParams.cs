@@ -1,0 +1,10 @@
+namespace ReqIFExchange.Controllers.Params
+{
+    public class CTTMappingGenerateParams
+    {
+        /// <summary>
+        /// The ID of a previous mapping used.
+        /// </summary>
+        public uint? previousMappingID { get; set; }
+    }
+}

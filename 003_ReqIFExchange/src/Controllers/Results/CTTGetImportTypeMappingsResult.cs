@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ReqIFExchange.Controllers.Results
+{
+    public class CTTGetImportTypeMappingsResult
+    {
+        public IEnumerable<CTTPreviousImportTypeMapping> Mappings { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+using PELROBEXDotNetCore;
+using Microsoft.Extensions.Logging;
+using ReqIFExchange.Properties;
+
+namespace ReqIFExchange.Controllers.Results
+{
+    public class CTTSessionNotFoundErrorResult : CTTServiceErrorResult
+    {
+        public CTTSessionNotFoundErrorResult( string errPrefix, ILogger logger)
+            : base(new CTTServiceError
+            {
+                clientError = $"{errPrefix} {CTTServiceError.SeeLogsMsg}",
+                serverError = $"{errPrefix} {ServerMessage}",
+                cmdStat = CmdStatus.INVALIDSESSION
+            },
+                   401)
+        {
+            logger?.LogError($"{errPrefix} {ServerMessage}");
+        }
+
+        private static readonly string ServerMessage = $"User session was not found on the {Resources.ReqIFServiceName}.";
+    }
+}

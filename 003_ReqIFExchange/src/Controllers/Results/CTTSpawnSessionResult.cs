@@ -1,0 +1,17 @@
+using Microsoft.AspNetCore.Mvc;
+
+namespace ReqIFExchange.Controllers.Results
+{
+    public class CTTSpawnSessionResultObj
+    {
+        public string sessionID { get; set; }
+    }
+
+    public class CTTSpawnSessionResult : JsonResult
+    {
+        public CTTSpawnSessionResult(string sessionID) : base(new CTTSpawnSessionResultObj { sessionID = sessionID })
+        {
+            StatusCode = 200;
+        }
+    }
+}

@@ -1,0 +1,154 @@
+using PELROBEXDotNetCore;
+using PELROBEXDotNetCore.Fields;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ReqIFExchange.Database.Models.HALM
+{
+    /// <summary>
+    /// Converts between item-type, field and item identifiers of the lifecycle system and the
+    /// entity kinds stored in the database, in both directions.
+    /// </summary>
+    public static class CTTHALMDbEntityTypeTools
+    {
+        /// <summary>
+        /// Type identifiers carry the requirement type under a raw table number rather than a named
+        /// TableID, so the reverse table must use the same number.
+        /// </summary>
+        private static readonly Dictionary<TableID, CTTHALMDbEntityType> TypeIdentifierToDbEntityType = 
+            new Dictionary<TableID, CTTHALMDbEntityType>()
+            {
+                { TableID.Document, CTTHALMDbEntityType.DocumentType },
+                { (TableID)1937072756, CTTHALMDbEntityType.RequirementType },
+                { TableID.LinkDefinitionV2, CTTHALMDbEntityType.LinkDefinition },
+                { TableID.DocumentNode, CTTHALMDbEntityType.DocumentNode },
+                { TableID.Link, CTTHALMDbEntityType.Link }
+            };
+
+        /// <summary>
+        /// Both the link definition table and the link field table map to LinkField, so this lookup
+        /// is not one-to-one and the reverse map returns only TableID.LinkField.
+        /// </summary>
+        private static readonly Dictionary<TableID, CTTHALMDbEntityType> FieldIdentifierToDbEntityType =
+            new Dictionary<TableID, CTTHALMDbEntityType>()
+            {
+                { TableID.Document, CTTHALMDbEntityType.DocumentField },
+                { TableID.Requirement, CTTHALMDbEntityType.RequirementField },
+                { TableID.LinkDefinitionV2, CTTHALMDbEntityType.LinkField },
+                { TableID.LinkField, CTTHALMDbEntityType.LinkField }
+            };
+
+        /// <summary>
+        /// A link is recognised here by the link definition table, while the reverse map gives
+        /// TableID.Link, so a round trip does not return the starting table.
+        /// </summary>
+        private static readonly Dictionary<TableID, CTTHALMDbEntityType> ItemIdentifierToDbEntityType =
+            new Dictionary<TableID, CTTHALMDbEntityType>()
+            {
+                { TableID.Document, CTTHALMDbEntityType.Document },
+                { TableID.Requirement, CTTHALMDbEntityType.Requirement },
+                { TableID.LinkDefinitionV2, CTTHALMDbEntityType.Link },
+                { TableID.DocumentNode, CTTHALMDbEntityType.DocumentNode }
+            };
+
+        /// <summary>
+        /// Every entity kind, InvalidType included, needs an entry here; a kind left out makes
+        /// GetTableID throw.
+        /// </summary>
+        private static readonly Dictionary<CTTHALMDbEntityType, TableID> HALMDbEntityTypeToTableID =
+            new Dictionary<CTTHALMDbEntityType, TableID>()
+            {
+                { CTTHALMDbEntityType.DocumentType, TableID.Document },
+                { CTTHALMDbEntityType.DocumentField, TableID.Document },
+                { CTTHALMDbEntityType.Document, TableID.Document },
+
+                { CTTHALMDbEntityType.DocumentNode, TableID.DocumentNode },
+
+                { CTTHALMDbEntityType.RequirementType, (TableID)1937072756 },
+                { CTTHALMDbEntityType.RequirementField, TableID.Requirement },
+                { CTTHALMDbEntityType.Requirement, TableID.Requirement },
+
+                { CTTHALMDbEntityType.LinkDefinition, TableID.LinkDefinitionV2 },
+                { CTTHALMDbEntityType.LinkField, TableID.LinkField },
+                { CTTHALMDbEntityType.Link, TableID.Link },
+
+                { CTTHALMDbEntityType.InvalidType, (TableID)0 }
+            };
+
+        /// <summary>
+        /// Only these three kinds describe fields; GetFieldIdentifier on a model is meaningful only
+        /// for them.
+        /// </summary>
+        private static readonly HashSet<CTTHALMDbEntityType> FieldRelatedDbEntityType =
+            new HashSet<CTTHALMDbEntityType>()
+            {
+                CTTHALMDbEntityType.DocumentField,
+                CTTHALMDbEntityType.LinkField,
+                CTTHALMDbEntityType.RequirementField
+            };
+
+        /// <summary>
+        /// Throws KeyNotFoundException for any table not listed instead of returning InvalidType.
+        /// </summary>
+        public static CTTHALMDbEntityType GetDbEntityType(CTTTypeIdentifier typeIdentifier)
+        {
+            CTTHALMDbEntityType hPELROBEXDbEntityType = CTTHALMDbEntityType.InvalidType;
+            if (!TypeIdentifierToDbEntityType.TryGetValue(typeIdentifier.EntityType, out hPELROBEXDbEntityType))
+            {
+                string message = $"Cannot convert {typeIdentifier.EntityType} to HALMDbEntityType.";
+                throw new KeyNotFoundException(message);
+            }
+            return hPELROBEXDbEntityType;
+        }
+
+        /// <summary>
+        /// Throws KeyNotFoundException when the field's table is not one of the four field tables.
+        /// </summary>
+        public static CTTHALMDbEntityType GetDbEntityType(CTTCompositeFieldIdentifier fieldIdentifier)
+        {
+            CTTHALMDbEntityType hPELROBEXDbEntityType = CTTHALMDbEntityType.InvalidType;
+            if (!FieldIdentifierToDbEntityType.TryGetValue(fieldIdentifier.EntityType, out hPELROBEXDbEntityType))
+            {
+                string message = $"Cannot convert {fieldIdentifier} to HALMDbEntityType.";
+                throw new KeyNotFoundException(message);
+            }
+            return hPELROBEXDbEntityType;
+        }
+
+        /// <summary>
+        /// Throws KeyNotFoundException for items outside documents, requirements, link definitions
+        /// and document nodes.
+        /// </summary>
+        public static CTTHALMDbEntityType GetDbEntityType(CTTItemIdentifier itemIdentifier)
+        {
+            CTTHALMDbEntityType hPELROBEXDbEntityType = CTTHALMDbEntityType.InvalidType;
+            if (!ItemIdentifierToDbEntityType.TryGetValue(itemIdentifier.EntityType, out hPELROBEXDbEntityType))
+            {
+                string message = $"Cannot convert {itemIdentifier} to HALMDbEntityType.";
+                throw new KeyNotFoundException(message);
+            }
+            return hPELROBEXDbEntityType;
+        }
+
+        /// <summary>
+        /// InvalidType maps to table zero, so it converts without throwing.
+        /// </summary>
+        public static TableID GetTableID(CTTHALMDbEntityType dbEntityType)
+        {
+            TableID tableId = 0;
+
+            if (!HALMDbEntityTypeToTableID.TryGetValue(dbEntityType, out tableId))
+            {
+                string message = $"Cannot convert {dbEntityType} to TableID.";
+                throw new KeyNotFoundException(message);
+            }
+            return tableId;
+        }
+
+        public static bool IsFieldDbEntityType(CTTHALMDbEntityType dbEntityType)
+        {
+            return FieldRelatedDbEntityType.Contains(dbEntityType);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace ReqIFExchange
+{
+    public interface ITTBackgroundMaintenance
+    {
+        TimeSpan MaintenanceInterval { get; }
+
+        void PerformMaintenanceWork();
+    }
+}

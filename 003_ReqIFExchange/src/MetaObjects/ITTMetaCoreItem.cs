@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ReqIFExchange.MetaObjects
+{
+    public interface ITTMetaCoreItem : ITTMetaObjectWithID, ITTMetaObjectWithFieldValues
+    {
+        IList<ITTMetaAttachment> AttachmentsToAdd { get; set; }
+    }
+}

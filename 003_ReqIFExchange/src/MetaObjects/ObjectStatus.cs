@@ -1,0 +1,9 @@
+namespace ReqIFExchange.MetaObjects
+{
+    public enum ObjectStatus
+    {
+        Pending = 0,
+        Finished = 1,
+        Failed = 2,
+    }
+}

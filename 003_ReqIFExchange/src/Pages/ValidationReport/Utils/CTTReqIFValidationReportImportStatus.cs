@@ -1,0 +1,11 @@
+namespace ReqIFExchange.Pages.ValidationReport.Utils
+{
+    public enum CTTReqIFValidationReportImportStatus
+    {
+        NotMapped,
+        Ready,
+        Warning,
+        Error,
+        FatalError
+    }
+}

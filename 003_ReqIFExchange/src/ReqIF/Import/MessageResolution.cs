@@ -1,0 +1,9 @@
+namespace ReqIFExchange.ReqIF.Import
+{
+    public enum MessageResolution
+    {
+        AutoCorrected,
+        NotImported,
+        NoChange
+    }
+}

@@ -1,0 +1,10 @@
+namespace ReqIFExchange.ReqIF.Import
+{
+    public enum MessageSource
+    {
+        Unknown,
+        ReqIfFile,
+        MappingFile,
+        HelixPELROBEX
+    }
+}
