@@ -33,8 +33,8 @@ namespace ReqIFExchange
         }
 
         /// <summary>
-        /// Returns null on non-Windows hosts because the port comes from the Windows registry. The
-        /// RSA key may be null when encryption is off or the key file could not be read.
+        /// The port comes from the Windows registry, or from the setting PELROBEX:ServerPort on other
+        /// hosts. The RSA key may be null when encryption is off or the key file could not be read.
         /// </summary>
         public CTTServerConnectionInfo PELROBEXServerInfo
         {
@@ -46,7 +46,7 @@ namespace ReqIFExchange
                     string rsaKey = LoadRSAKey();
                     return new CTTServerConnectionInfo("127.0.0.1", registry.LoadPELROBEXServerPort(), rsaKey);
                 }
-                return null;
+                return new CTTServerConnectionInfo("127.0.0.1", configuration.GetValue<ushort>("PELROBEX:ServerPort"), LoadRSAKey());
             }
         }
 

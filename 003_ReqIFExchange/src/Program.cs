@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Collections.Generic;
 using System.IO;
 using PELROBEXDotNetCore;
-using PELROBEXDotNetCore.Controllers;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;

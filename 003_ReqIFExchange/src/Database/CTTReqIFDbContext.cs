@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using PELROBEXDotNetCore;
 using PELROBEXDotNetCore.Constants;
 using PELROBEXDotNetCore.Fields;
-using PELROBEXDotNetCore.Utility;
 using Microsoft.EntityFrameworkCore;
 using ReqIFExchange.Database.Models;
 using ReqIFExchange.Database.Models.Association;

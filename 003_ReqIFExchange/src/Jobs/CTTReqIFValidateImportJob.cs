@@ -11,7 +11,6 @@ using ReqIFExchange.ReqIF.Mapping;
 using ReqIFExchange.ReqIF.Mapping.PreviousPreMapping;
 using ReqIFExchange.RPC;
 using ReqIFExchange.Session;
-using ReqIFExchange.Utility;
 
 namespace ReqIFExchange.Jobs;
 

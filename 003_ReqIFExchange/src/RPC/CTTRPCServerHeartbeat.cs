@@ -9,7 +9,7 @@ namespace ReqIFExchange.RPC {
 	/// <summary>
 	/// Communication handler for the REDbox Server. Handles basic connections.
 	/// </summary>
-	public class CTTRPCServerHeartbeat : Services.CTTBackgroundServiceBase {
+	public class CTTRPCServerHeartbeat : CTTBackgroundServiceBase {
 
 		/// <summary>
 		/// Together with the loop interval this sets the shutdown window; with a 60 second interval

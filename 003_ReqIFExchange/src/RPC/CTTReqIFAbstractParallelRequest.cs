@@ -1,10 +1,6 @@
 using PELROBEXDotNetCore;
-using PELROBEXDotNetCore.Items;
-using PELROBEXDotNetCore.Strings;
-using PELROBEXDotNetCore.Utility;
 using BelveNor.Requests;
 using BelveNor.Utility;
-using ReqIFExchange.Switches;
 
 namespace ReqIFExchange.RPC
 {

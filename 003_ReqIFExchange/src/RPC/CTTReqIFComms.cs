@@ -37,11 +37,11 @@ public class CTTReqIFComms
     public BelveNor.CTTRPCComms RPCComms { get; set; }
     public CTTReqIFComms(String hostname, UInt16 port)
     {
-        RPCComms = new BelveNor.CTTRPCComms(hostname, port, PELROBEXNetworkDotNet.Constants.CTTRequestClientType.Plugin__ReqIF);
+        RPCComms = new BelveNor.CTTRPCComms(hostname, port, PELROBEXNetworkDotNet.Constants.CTTRequestClientType.ClientReqIFService);
     }
     public CTTReqIFComms(PELROBEXNetworkDotNet.CTTServerConnectionInfo connectionInfo)
     {
-        RPCComms = new BelveNor.CTTRPCComms(connectionInfo, PELROBEXNetworkDotNet.Constants.CTTRequestClientType.Plugin__ReqIF);
+        RPCComms = new BelveNor.CTTRPCComms(connectionInfo, PELROBEXNetworkDotNet.Constants.CTTRequestClientType.ClientReqIFService);
     }
 
     public CTTReqIFComms SetAuthToken(String authToken)

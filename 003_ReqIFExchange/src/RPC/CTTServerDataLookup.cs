@@ -2,7 +2,6 @@ using PELROBEXDotNetCore.Fields;
 using PELROBEXDotNetCore.Fields.Menus;
 using PELROBEXDotNetCore.Links;
 using PELROBEXDotNetCore.RM;
-using BelveNor.Caching;
 using BelveNor.JsonTypes;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,4 +1,3 @@
-using ReqIFExchange.ReqIF.Export;
 using ReqIFExchange.ReqIF.Import;
 using ReqIFExchange.ReqIF.Types;
 using ReqIFSharp;

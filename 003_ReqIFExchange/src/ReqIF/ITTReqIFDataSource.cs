@@ -1,6 +1,5 @@
 using ReqIFExchange.ReqIF.Import;
 using ReqIFExchange.ReqIF.Types;
-using ReqIFExchange.ReqIF.Types.Core;
 using System.Collections.Generic;
 
 namespace ReqIFExchange.ReqIF

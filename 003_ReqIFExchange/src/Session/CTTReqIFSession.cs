@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PELROBEXDotNetCore.Items;
-using PELROBEXDotNetCore.Utility;
 using ReqIFExchange.Jobs;
 using ReqIFExchange.RPC;
 

@@ -1,6 +1,5 @@
 using PELROBEXDotNetCore;
 using PELROBEXDotNetCore.Security;
-using PELROBEXDotNetCore.Utility;
 using ReqIFExchange.Controllers.Params;
 
 namespace ReqIFExchange.Session;

@@ -1,9 +1,7 @@
 using PELROBEXDotNetCore;
-using PELROBEXDotNetCore.Items;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Primitives;
 using ReqIFExchange.RPC;
-using ReqIFExchange.Switches;
 
 namespace ReqIFExchange.Session;
 

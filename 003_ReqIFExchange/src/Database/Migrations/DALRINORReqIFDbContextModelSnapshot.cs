@@ -13,8 +13,8 @@ namespace ReqIFExchange.Database.Migrations
     /// Hand edits here change what the next migration generates, so schema changes belong in the
     /// context and a new migration.
     /// </summary>
-    [DbContext(typeof(DALRINORReqIFDbContext))]
-    internal class DALRINORReqIFDbContextModelSnapshot : ModelSnapshot
+    [DbContext(typeof(CTTReqIFDbContext))]
+    internal class CTTReqIFDbContextModelSnapshot : ModelSnapshot
     {
         protected override void BuildModel(ModelBuilder modelBuilder)
         {
@@ -24,7 +24,7 @@ namespace ReqIFExchange.Database.Migrations
             modelBuilder
                 .HasAnnotation("ProductVersion", "2.1.14-servicing-32113");
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.Association.DALRINORDataAssociationModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.Association.CTTDataAssociationModel", b =>
                 {
                     b.Property<uint>("Id")
                         .ValueGeneratedOnAdd();
@@ -47,10 +47,10 @@ namespace ReqIFExchange.Database.Migrations
                     b.HasIndex("ReqIFDataId", "HALMDataId", "ImportModelId")
                         .IsUnique();
 
-                    b.ToTable("DALRINORDataAssociationModel");
+                    b.ToTable("CTTDataAssociationModel");
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.Association.DALRINORDocumentNodeAssociation", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.Association.CTTDocumentNodeAssociation", b =>
                 {
                     b.Property<uint>("Id")
                         .ValueGeneratedOnAdd();
@@ -73,10 +73,10 @@ namespace ReqIFExchange.Database.Migrations
                     b.HasIndex("SpecHierarchyId", "HALMDocumentNodeId", "ImportModelId")
                         .IsUnique();
 
-                    b.ToTable("DALRINORDocumentNodeAssociation");
+                    b.ToTable("CTTDocumentNodeAssociation");
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.Association.DALRINORFieldValueAssociationModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.Association.CTTFieldValueAssociationModel", b =>
                 {
                     b.Property<uint>("Id")
                         .ValueGeneratedOnAdd();
@@ -107,10 +107,10 @@ namespace ReqIFExchange.Database.Migrations
                     b.HasIndex("DataAssociationId", "ReqIFAttrDefTypeId")
                         .IsUnique();
 
-                    b.ToTable("DALRINORFieldValueAssociationModel");
+                    b.ToTable("CTTFieldValueAssociationModel");
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.DALRINORReqIFImportModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.CTTReqIFImportModel", b =>
                 {
                     b.Property<uint>("Id")
                         .ValueGeneratedOnAdd();
@@ -227,7 +227,7 @@ namespace ReqIFExchange.Database.Migrations
                     b.ToTable("HALMTypes");
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.Mapping.DALRINOREnumMappingModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.Mapping.CTTEnumMappingModel", b =>
                 {
                     b.Property<uint>("Id")
                         .ValueGeneratedOnAdd();
@@ -248,10 +248,10 @@ namespace ReqIFExchange.Database.Migrations
                     b.HasIndex("HALMMenuItemId", "ReqIFTypeId", "TypeMappingId")
                         .IsUnique();
 
-                    b.ToTable("DALRINOREnumMappingModel");
+                    b.ToTable("CTTEnumMappingModel");
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.Mapping.DALRINORImportMappingModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.Mapping.CTTImportMappingModel", b =>
                 {
                     b.Property<uint>("Id")
                         .ValueGeneratedOnAdd();
@@ -274,7 +274,7 @@ namespace ReqIFExchange.Database.Migrations
                     b.ToTable("ImportMappingModels");
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.Mapping.DALRINORTypeMappingModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.Mapping.CTTTypeMappingModel", b =>
                 {
                     b.Property<uint>("Id")
                         .ValueGeneratedOnAdd();
@@ -302,7 +302,7 @@ namespace ReqIFExchange.Database.Migrations
                     b.ToTable("TypeMappingModels");
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.ReqIF.DALRINORReqIFDataModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.ReqIF.CTTReqIFDataModel", b =>
                 {
                     b.Property<string>("Id")
                         .ValueGeneratedOnAdd();
@@ -320,7 +320,7 @@ namespace ReqIFExchange.Database.Migrations
                     b.ToTable("ReqIFData");
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.ReqIF.DALRINORReqIFDocumentModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.ReqIF.CTTReqIFDocumentModel", b =>
                 {
                     b.Property<string>("Id")
                         .ValueGeneratedOnAdd();
@@ -334,7 +334,7 @@ namespace ReqIFExchange.Database.Migrations
                     b.ToTable("ReqIFDocuments");
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.ReqIF.DALRINORReqIFTypeModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.ReqIF.CTTReqIFTypeModel", b =>
                 {
                     b.Property<string>("Id")
                         .ValueGeneratedOnAdd();
@@ -344,7 +344,7 @@ namespace ReqIFExchange.Database.Migrations
                     b.ToTable("ReqIFTypes");
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.Association.DALRINORDataAssociationModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.Association.CTTDataAssociationModel", b =>
                 {
                     // HALM data is linked without a back-collection and deleted with cascade.
                     // Removing a HALM record therefore also removes every association to it,
@@ -356,38 +356,38 @@ namespace ReqIFExchange.Database.Migrations
 
                     // Deleting an import removes its data and document node associations, and
                     // through them their field value associations.
-                    b.HasOne("ReqIFExchange.Database.Models.DALRINORReqIFImportModel", "ImportModel")
+                    b.HasOne("ReqIFExchange.Database.Models.CTTReqIFImportModel", "ImportModel")
                         .WithMany("DataAssociations")
                         .HasForeignKey("ImportModelId")
                         .OnDelete(DeleteBehavior.Cascade);
 
-                    b.HasOne("ReqIFExchange.Database.Models.ReqIF.DALRINORReqIFDataModel", "ReqIFData")
+                    b.HasOne("ReqIFExchange.Database.Models.ReqIF.CTTReqIFDataModel", "ReqIFData")
                         .WithMany()
                         .HasForeignKey("ReqIFDataId")
                         .OnDelete(DeleteBehavior.Cascade);
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.Association.DALRINORDocumentNodeAssociation", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.Association.CTTDocumentNodeAssociation", b =>
                 {
                     b.HasOne("ReqIFExchange.Database.Models.HALM.CTTHALMDocumentNodeModel", "HALMDocumentNode")
                         .WithMany()
                         .HasForeignKey("HALMDocumentNodeId")
                         .OnDelete(DeleteBehavior.Cascade);
 
-                    b.HasOne("ReqIFExchange.Database.Models.DALRINORReqIFImportModel", "ImportModel")
+                    b.HasOne("ReqIFExchange.Database.Models.CTTReqIFImportModel", "ImportModel")
                         .WithMany("DocumentNodeAssociations")
                         .HasForeignKey("ImportModelId")
                         .OnDelete(DeleteBehavior.Cascade);
 
-                    b.HasOne("ReqIFExchange.Database.Models.ReqIF.DALRINORReqIFDataModel", "SpecHierarchy")
+                    b.HasOne("ReqIFExchange.Database.Models.ReqIF.CTTReqIFDataModel", "SpecHierarchy")
                         .WithMany()
                         .HasForeignKey("SpecHierarchyId")
                         .OnDelete(DeleteBehavior.Cascade);
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.Association.DALRINORFieldValueAssociationModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.Association.CTTFieldValueAssociationModel", b =>
                 {
-                    b.HasOne("ReqIFExchange.Database.Models.Association.DALRINORDataAssociationModel", "DataAssociation")
+                    b.HasOne("ReqIFExchange.Database.Models.Association.CTTDataAssociationModel", "DataAssociation")
                         .WithMany("FieldValueAssociations")
                         .HasForeignKey("DataAssociationId")
                         .OnDelete(DeleteBehavior.Cascade);
@@ -397,13 +397,13 @@ namespace ReqIFExchange.Database.Migrations
                         .HasForeignKey("FieldTypeId")
                         .OnDelete(DeleteBehavior.Cascade);
 
-                    b.HasOne("ReqIFExchange.Database.Models.ReqIF.DALRINORReqIFTypeModel", "ReqIFAttrDefType")
+                    b.HasOne("ReqIFExchange.Database.Models.ReqIF.CTTReqIFTypeModel", "ReqIFAttrDefType")
                         .WithMany()
                         .HasForeignKey("ReqIFAttrDefTypeId")
                         .OnDelete(DeleteBehavior.Cascade);
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.DALRINORReqIFImportModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.CTTReqIFImportModel", b =>
                 {
                     // The import chain cascades from its project, mapping and document. Deleting a
                     // project removes its mappings, the imports using them, and every association
@@ -413,12 +413,12 @@ namespace ReqIFExchange.Database.Migrations
                         .HasForeignKey("HALMProjectId")
                         .OnDelete(DeleteBehavior.Cascade);
 
-                    b.HasOne("ReqIFExchange.Database.Models.Mapping.DALRINORImportMappingModel", "ImportMapping")
+                    b.HasOne("ReqIFExchange.Database.Models.Mapping.CTTImportMappingModel", "ImportMapping")
                         .WithMany()
                         .HasForeignKey("ImportMappingId")
                         .OnDelete(DeleteBehavior.Cascade);
 
-                    b.HasOne("ReqIFExchange.Database.Models.ReqIF.DALRINORReqIFDocumentModel", "ReqIFDocument")
+                    b.HasOne("ReqIFExchange.Database.Models.ReqIF.CTTReqIFDocumentModel", "ReqIFDocument")
                         .WithMany()
                         .HasForeignKey("ReqIFDocumentId")
                         .OnDelete(DeleteBehavior.Cascade);
@@ -460,27 +460,27 @@ namespace ReqIFExchange.Database.Migrations
                         .HasForeignKey("HALMProjectId");
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.Mapping.DALRINOREnumMappingModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.Mapping.CTTEnumMappingModel", b =>
                 {
                     b.HasOne("ReqIFExchange.Database.Models.HALM.CTTHALMMenuItemModel", "HALMMenuItem")
                         .WithMany()
                         .HasForeignKey("HALMMenuItemId")
                         .OnDelete(DeleteBehavior.Cascade);
 
-                    b.HasOne("ReqIFExchange.Database.Models.ReqIF.DALRINORReqIFTypeModel", "ReqIFType")
+                    b.HasOne("ReqIFExchange.Database.Models.ReqIF.CTTReqIFTypeModel", "ReqIFType")
                         .WithMany()
                         .HasForeignKey("ReqIFTypeId")
                         .OnDelete(DeleteBehavior.Cascade);
 
                     // Enum mappings live under a type mapping and go away with it, or with the
                     // mapped menu item or ReqIF type.
-                    b.HasOne("ReqIFExchange.Database.Models.Mapping.DALRINORTypeMappingModel", "TypeMapping")
+                    b.HasOne("ReqIFExchange.Database.Models.Mapping.CTTTypeMappingModel", "TypeMapping")
                         .WithMany("EnumToMenuItemMapping")
                         .HasForeignKey("TypeMappingId")
                         .OnDelete(DeleteBehavior.Cascade);
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.Mapping.DALRINORImportMappingModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.Mapping.CTTImportMappingModel", b =>
                 {
                     b.HasOne("ReqIFExchange.Database.Models.HALM.CTTHALMProjectModel", "HALMProject")
                         .WithMany("ImportMappings")
@@ -488,29 +488,29 @@ namespace ReqIFExchange.Database.Migrations
                         .OnDelete(DeleteBehavior.Cascade);
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.Mapping.DALRINORTypeMappingModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.Mapping.CTTTypeMappingModel", b =>
                 {
                     b.HasOne("ReqIFExchange.Database.Models.HALM.CTTHALMTypeModel", "HALMType")
                         .WithMany()
                         .HasForeignKey("HALMTypeId")
                         .OnDelete(DeleteBehavior.Cascade);
 
-                    b.HasOne("ReqIFExchange.Database.Models.Mapping.DALRINORImportMappingModel", "ImportMapping")
+                    b.HasOne("ReqIFExchange.Database.Models.Mapping.CTTImportMappingModel", "ImportMapping")
                         .WithMany("TypeMapping")
                         .HasForeignKey("ImportMappingId")
                         .OnDelete(DeleteBehavior.Cascade);
 
-                    b.HasOne("ReqIFExchange.Database.Models.ReqIF.DALRINORReqIFTypeModel", "ReqIFType")
+                    b.HasOne("ReqIFExchange.Database.Models.ReqIF.CTTReqIFTypeModel", "ReqIFType")
                         .WithMany()
                         .HasForeignKey("ReqIFTypeId")
                         .OnDelete(DeleteBehavior.Cascade);
                 });
 
-            modelBuilder.Entity("ReqIFExchange.Database.Models.ReqIF.DALRINORReqIFDataModel", b =>
+            modelBuilder.Entity("ReqIFExchange.Database.Models.ReqIF.CTTReqIFDataModel", b =>
                 {
                     // Deleting a ReqIF type cascades to its data rows and to every association and
                     // mapping referencing either. This is one of the widest deletes in the model.
-                    b.HasOne("ReqIFExchange.Database.Models.ReqIF.DALRINORReqIFTypeModel", "ReqIFType")
+                    b.HasOne("ReqIFExchange.Database.Models.ReqIF.CTTReqIFTypeModel", "ReqIFType")
                         .WithMany()
                         .HasForeignKey("ReqIFTypeId")
                         .OnDelete(DeleteBehavior.Cascade);

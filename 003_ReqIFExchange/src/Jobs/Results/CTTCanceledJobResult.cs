@@ -9,7 +9,7 @@ namespace ReqIFExchange.Jobs.Results;
 public class CTTCanceledJobResult : CTTErrorJobResult
 {
 	public CTTCanceledJobResult( string cancellationMessage ) : base( new CTTServiceError(
-		cancellationMessage, cmdStatus: CmdStatus.AuthUserCancelled ) )
+		cancellationMessage, cmdStat: CmdStatus.AuthUserCancelled ) )
 	{
 	}
 }

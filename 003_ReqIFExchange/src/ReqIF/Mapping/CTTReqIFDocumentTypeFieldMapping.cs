@@ -11,7 +11,7 @@ namespace ReqIFExchange.ReqIF.Mapping
     /// </summary>
     public class CTTReqIFDocumentTypeFieldMapping : CTTReqIFEnumFieldMapping
     {
-        public CTTReqIFDocumentTypeFieldMapping(CTTReqIFAttributeDefinitionSpecTypeEnum specTypeEnum, CTTFieldDefinition? pelrobexField, string mappingText) : base(specTypeEnum, pelrobexField, mappingText)
+        public CTTReqIFDocumentTypeFieldMapping(CTTReqIFAttributeDefinitionSpecTypeEnum specTypeEnum, CTTFieldDefinition? pelrobexField, string mappingText = null) : base(specTypeEnum, pelrobexField, mappingText)
         {
         }
 

@@ -10,7 +10,7 @@ namespace ReqIFExchange.ReqIF.Mapping
     {
         public CTTReqIFEnumerationValueMappings ValueMappings { get; } = new();
 
-        public CTTReqIFEnumFieldMapping(CTTReqIFAttributeDefinition reqIFAttribute, CTTFieldDefinition? pelrobexField, string mappingText) : base(reqIFAttribute, pelrobexField, mappingText)
+        public CTTReqIFEnumFieldMapping(CTTReqIFAttributeDefinition reqIFAttribute, CTTFieldDefinition? pelrobexField, string mappingText = null) : base(reqIFAttribute, pelrobexField, mappingText)
         {
         }
         public bool CreateOrMapUnmappedValues { get; set; } = false;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using PELROBEXDotNetCore;
 using PELROBEXDotNetCore.Links;
-using PELROBEXDotNetCore.ObjectTypes;
 using ReqIFExchange.ReqIF.Mapping.YAML;
 using ReqIFExchange.ReqIF.Types;
 using YamlDotNet.Serialization;

@@ -91,7 +91,7 @@ namespace ReqIFExchange.ReqIF.Mapping
                     }
                     default:
                     {
-                        fieldMappingLookup.AddNewFieldMapping(reqIFAttDef, pelrobexDef, preMapping: preMapping);
+                        fieldMappingLookup.AddNewFieldMapping(reqIFAttDef, pelrobexDef, null, preMapping);
                         break;
                     }
                 }

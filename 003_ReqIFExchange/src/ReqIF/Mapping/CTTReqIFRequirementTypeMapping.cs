@@ -5,7 +5,6 @@ namespace ReqIFExchange.ReqIF.Mapping
 
     using PELROBEXDotNetCore;
     using PELROBEXDotNetCore.Fields;
-    using PELROBEXDotNetCore.Types;
 
     using ReqIFExchange.ReqIF.Mapping.YAML;
     using ReqIFExchange.ReqIF.Types;
@@ -23,7 +22,7 @@ namespace ReqIFExchange.ReqIF.Mapping
         /// </summary>
         public override ITTReqIFFieldMappingLookup FieldMappingLookup { get; } = new CTTReqIFFieldMappingLookup(TableID.FT_VERSION);
 
-        public CTTReqIFRequirementTypeMapping(CTTReqIFSpecObjectType reqIFtype, CTTTypeIdentifier? pelrobexType, string mappingText)
+        public CTTReqIFRequirementTypeMapping(CTTReqIFSpecObjectType reqIFtype, CTTTypeIdentifier? pelrobexType, string mappingText = null)
             : base(reqIFtype, pelrobexType, mappingText) { }
 
         /// <summary>

@@ -5,9 +5,7 @@ namespace ReqIFExchange.ReqIF.Mapping
 
     using PELROBEXDotNetCore;
     using PELROBEXDotNetCore.Fields;
-    using PELROBEXDotNetCore.Types;
 
-    using ReqIFExchange.ReqIF.Link;
     using ReqIFExchange.ReqIF.Types;
 
     /// <summary>
@@ -63,7 +61,7 @@ namespace ReqIFExchange.ReqIF.Mapping
         /// </summary>
         public bool IsMappedToValidPELROBEX()
         {
-            return this.IsMappedToPELROBEX() && this.TypeMappingLog.GetHighestSeverity() <= LogMessageSeverity.Warning;
+            return this.IsMappedToPELROBEX() && this.TypeMappingLog.GetHighestSeverity() <= CTTReqIFLogMessage.CTTLogLevel.Warning;
         }
 
         public void RecordObjectInstance(CTTReqIFSpecDataObject reqIFObject)

@@ -16,14 +16,6 @@ public interface ITTPreMappingType
 }
 
 /// <summary>
-/// Class: ITTPreMappingField
-/// A marker interface used to provide a single type for holding all types of pre-mapping fields.
-/// </summary>
-public interface ITTPreMappingField
-{
-}
-
-/// <summary>
 /// Class: ITTPreMappingLookup
 /// Define the interface for the pre-mapping lookup.
 /// </summary>

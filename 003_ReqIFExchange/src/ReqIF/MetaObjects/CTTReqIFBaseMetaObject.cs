@@ -6,7 +6,7 @@ using ReqIFExchange.ReqIF.Import;
 namespace ReqIFExchange.ReqIF.MetaObjects
 {
     /// <summary>
-    /// Common state for imported objects. Status starts as NotStarted and the foreign system name
+    /// Common state for imported objects. Status starts as Pending and the foreign system name
     /// is fixed as "ReqIF".
     /// </summary>
     public abstract class CTTReqIFBaseMetaObject : ITTMetaObject
@@ -16,7 +16,7 @@ namespace ReqIFExchange.ReqIF.MetaObjects
             ImportData = importData;
         }
 
-        public virtual ObjectStatus Status { get; set; } = ObjectStatus.NotStarted;
+        public virtual ObjectStatus Status { get; set; } = ObjectStatus.Pending;
 
         public abstract TableID HALMEntityType { get; }
 

@@ -1,7 +1,6 @@
 using PELROBEXDotNetCore;
 using PELROBEXDotNetCore.Constants;
 using PELROBEXDotNetCore.Fields;
-using BelveNor.Attributes;
 using BelveNor.JsonTypes;
 using BelveNor.JsonTypes.RPC.Base;
 using BelveNor.JsonTypes.RPC.Fields;

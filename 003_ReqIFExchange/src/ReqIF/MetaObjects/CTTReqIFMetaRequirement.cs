@@ -1,5 +1,4 @@
 using PELROBEXDotNetCore.Fields;
-using BelveNor.Attributes;
 using BelveNor.JsonTypes.RPC.Base;
 using BelveNor.JsonTypes.RPC.RM;
 using ReqIFExchange.MetaObjects;

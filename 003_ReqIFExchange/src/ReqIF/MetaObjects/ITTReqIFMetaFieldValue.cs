@@ -1,7 +1,6 @@
 namespace ReqIFExchange.ReqIF.MetaObjects;
 
 using ReqIFExchange.MetaObjects;
-using ReqIFExchange.MetaObjects.Traceability;
 using ReqIFExchange.ReqIF.Types;
 using ReqIFSharp;
 

@@ -34,7 +34,7 @@ public class CTTReqIFValidationReportMappedTypeModel
     private string BuildHeader(CTTReqIFTypeMapping<CTTTypeIdentifier> typeMapping)
     {
         // We have special a case for attachments because its really just showing the Document type.
-        if (typeMapping.PELROBEXType.EntityType == Tables.Attachment)
+        if (typeMapping.PELROBEXType.EntityType == TableID.Attachments)
         {
             // Attachment sections show only the ReqIF type name.
             return typeMapping.ReqIFType.DisplayName;

@@ -1,5 +1,4 @@
 using ReqIFExchange.ReqIF.Types;
-using ReqIFExchange.ReqIF.Types.Core;
 using ReqIFExchange.ReqIF.Mapping;
 
 namespace ReqIFExchange.ReqIF.Import.Validation

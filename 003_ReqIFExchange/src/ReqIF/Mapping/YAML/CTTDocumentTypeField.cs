@@ -3,7 +3,6 @@ namespace ReqIFExchange.ReqIF.Mapping.YAML
     using System;
     using System.Collections.Generic;
 
-    using ReqIFExchange.ReqIF.Link;
 
     using YamlDotNet.Serialization;
 

@@ -48,7 +48,7 @@ public class CTTReqIFAttributeValueXHTMLToFieldConverter : CTTReqIFSpecialFieldD
 
 		// Object tags become attachments; unrecognized tags are kept, so the field text remains
 		// formatted HTML.
-		var (attachments, value) = htmlManipulator.ProcessObjectTags(attributeValue.TheValue, allowObjectLinking: false, allowUnrecognizedTags: true);
+		var (attachments, value) = htmlManipulator.ProcessObjectTags(attributeValue.TheValue, replaceRemovedWithFilename: false);
 		retVal = new FormattedStringField() {id = stringField.FieldID.Id, formattedString = new FormattedStringValue() {isFormatted = true, text = value}};
 
 		PopulateCoreItemAttachments(attachments);
@@ -59,7 +59,7 @@ public class CTTReqIFAttributeValueXHTMLToFieldConverter : CTTReqIFSpecialFieldD
 	public override Field? Visit(CTTFieldDefinitionSingleLineString stringField)
 	{
 		// Object linking is allowed only here, for the single-line plain-text conversion.
-		var (attachments, value) = htmlManipulator.ConvertToPlainText(attributeValue.TheValue, allowObjectLinking: true);
+		var (attachments, value) = htmlManipulator.ConvertToPlainText(attributeValue.TheValue, replaceRemovedWithFilename: true);
 
 		StringField? retVal = null;
 
@@ -80,7 +80,7 @@ public class CTTReqIFAttributeValueXHTMLToFieldConverter : CTTReqIFSpecialFieldD
 		// only if it has visible text.
 		if (specialFieldDefinition.GetFieldTypeName() == CTTReqIFSpecialFieldDefinition.Attachments)
 		{
-			var (attachments, value) = htmlManipulator.ConvertToPlainText(attributeValue.TheValue, allowObjectLinking: false);
+			var (attachments, value) = htmlManipulator.ConvertToPlainText(attributeValue.TheValue, replaceRemovedWithFilename: false);
 
 			if (string.IsNullOrWhiteSpace(value) == false)
 			{
