@@ -93,5 +93,64 @@ namespace PELROBEXNetworkDotNet.Internal
             }
             return pUTFString;
         }
+
+        /// <summary>
+        /// Returns null for IntPtr.Zero; a negative length reads up to the terminator.
+        /// </summary>
+        internal static string StringFromPtrToUtf8(IntPtr pUTFString, int byteLength)
+        {
+            if (pUTFString == IntPtr.Zero)
+                return null;
+            return byteLength < 0 ? Marshal.PtrToStringUTF8(pUTFString) : Marshal.PtrToStringUTF8(pUTFString, byteLength);
+        }
+
+        /// <summary>
+        /// The native side owns and frees every buffer handed to the request and the response.
+        /// A failed command status is returned; any other failure but a network exception becomes
+        /// CTTRequestFailedException.
+        /// </summary>
+        internal static CTTRPCResponse SendRPCRequest(CTTServerConnectionInfo serverInfo, string tempDirectory, CTTRPCRequest request)
+        {
+            IntPtr pRequest = IntPtr.Zero;
+            IntPtr pResponse = IntPtr.Zero;
+            try
+            {
+                pRequest = NativeMethods.CreateRPCRequest();
+                if (pRequest == IntPtr.Zero)
+                    throw new InvalidOperationException("CreateRPCRequest returned no request.");
+
+                RPCRequestInfo requestInfo = Marshal.PtrToStructure<RPCRequestInfo>(pRequest);
+                try
+                {
+                    serverInfo.PopulateNativeRequest(ref requestInfo);
+                    requestInfo.m_TempDirectory = PtrToUTF8FromString(tempDirectory);
+                    request.PopulateNativeRequest(ref requestInfo);
+                }
+                finally
+                {
+                    Marshal.StructureToPtr(requestInfo, pRequest, false);
+                }
+
+                pResponse = NativeMethods.SendRPCRequest(pRequest);
+                if (pResponse == IntPtr.Zero)
+                    throw new InvalidOperationException("SendRPCRequest returned no response.");
+
+                RPCResponseInfo responseInfo = Marshal.PtrToStructure<RPCResponseInfo>(pResponse);
+                CTTRPCResponse response = new CTTRPCResponse();
+                response.PopulateFromNativeResponse(ref responseInfo);
+                return response;
+            }
+            catch (Exception ex) when (ex is not CTTALMNetworkException)
+            {
+                throw new CTTRequestFailedException(ex);
+            }
+            finally
+            {
+                if (pResponse != IntPtr.Zero)
+                    NativeMethods.FreeRPCResponseInfo(pResponse);
+                if (pRequest != IntPtr.Zero)
+                    NativeMethods.FreeRPCRequestInfo(pRequest);
+            }
+        }
     }
 }
