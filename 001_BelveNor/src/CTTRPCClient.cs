@@ -24,9 +24,9 @@ namespace BelveNor
 
 		string authToken = string.Empty;
 		string esigID = string.Empty;
-        public CTTRPCClient(DALRINORServerConnectionInfo connectionInfo, DALRINORRequestClientType clientType, string tempPath = null)
+        public CTTRPCClient(CTTServerConnectionInfo connectionInfo, CTTRequestClientType clientType, string tempPath = null)
         {
-			client = new DALRINORClient(connectionInfo, clientType, tempPath);
+			client = new CTTClient(connectionInfo, clientType, tempPath);
         }
 
 		public CTTRPCClient(ITTClient pelrobexClient)

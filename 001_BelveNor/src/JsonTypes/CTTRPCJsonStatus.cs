@@ -1,0 +1,9 @@
+using PELROBEXDotNetCore;
+
+namespace BelveNor.JsonTypes
+{
+	public class CTTRPCJsonStatus
+	{
+		public CmdStatus code { get; set; }
+	}
+}

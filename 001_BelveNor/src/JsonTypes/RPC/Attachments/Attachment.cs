@@ -1,0 +1,7 @@
+namespace BelveNor.JsonTypes.RPC.Attachments
+{
+	public class Attachment
+	{
+		public uint id { get; set; }
+	}
+}

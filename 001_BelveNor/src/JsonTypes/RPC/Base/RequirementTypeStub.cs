@@ -1,0 +1,6 @@
+namespace BelveNor.JsonTypes.RPC.Base
+{
+	public class RequirementTypeStub : Stub
+	{
+	}
+}

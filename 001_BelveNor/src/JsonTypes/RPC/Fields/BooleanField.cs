@@ -1,0 +1,7 @@
+namespace BelveNor.JsonTypes.RPC.Fields
+{
+	public class BooleanField : Field
+	{
+		public bool boolean { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace BelveNor.JsonTypes.RPC.Fields
+{
+	public class DateField : Field
+	{
+		public System.DateTime date { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace BelveNor.JsonTypes.RPC.Fields
+{
+	public class DecimalField : Field
+	{
+		public double @decimal { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace BelveNor.JsonTypes.RPC.Fields
+{
+	public class FormattedStringField : Field
+	{
+		public FormattedStringValue formattedString { get; set; }
+	}
+}

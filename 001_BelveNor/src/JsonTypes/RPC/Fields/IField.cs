@@ -1,0 +1,6 @@
+namespace BelveNor.JsonTypes.RPC.Fields
+{
+	public interface IField
+	{
+	}
+}

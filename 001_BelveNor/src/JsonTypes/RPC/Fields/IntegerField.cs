@@ -1,0 +1,7 @@
+namespace BelveNor.JsonTypes.RPC.Fields
+{
+	public class IntegerField : Field
+	{
+		public int integer { get; set; }
+	}
+}

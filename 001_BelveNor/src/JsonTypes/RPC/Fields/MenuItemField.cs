@@ -1,0 +1,7 @@
+namespace BelveNor.JsonTypes.RPC.Fields
+{
+	public class MenuItemField : Field
+	{
+		public MenuItemValue menuItem { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace BelveNor.JsonTypes.RPC.Fields
+{
+	public class StringField : Field
+	{
+		public string @string { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace BelveNor.JsonTypes.RPC.Links
+{
+	public class ParentChildLink : Link
+	{
+		public ParentChildLinkedItems parentChildren { get; set; }
+	}
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace BelveNor.JsonTypes.RPC.Links
+{
+	public class ParentChildLinkedItems
+	{
+		public LinkedItem parent { get; set; }
+
+		public List<LinkedItem> children { get; set; }
+	}
+}

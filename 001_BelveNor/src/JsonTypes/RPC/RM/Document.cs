@@ -1,0 +1,6 @@
+namespace BelveNor.JsonTypes.RPC.RM
+{
+	public class Document : CoreItem
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace BelveNor.Utility
+{
+	public interface ITTProgressEmitter
+	{
+		event ProgressEventHandler ProgressChanged;
+	}
+}

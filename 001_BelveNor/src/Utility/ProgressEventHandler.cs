@@ -1,0 +1,4 @@
+namespace BelveNor.Utility
+{
+	public delegate void ProgressEventHandler(string message, uint itemsProcessed, uint totalItems);
+}
