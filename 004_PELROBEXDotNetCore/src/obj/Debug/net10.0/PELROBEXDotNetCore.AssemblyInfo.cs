@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("PELROBEXDotNetCore")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+3a3f4619dbf2bb7f3fe6cc5d67f9c214b1193d0b")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+1799e86aabceda6f5fb9937c5c36607e0b50232b")]
 [assembly: System.Reflection.AssemblyProductAttribute("PELROBEXDotNetCore")]
 [assembly: System.Reflection.AssemblyTitleAttribute("PELROBEXDotNetCore")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
