@@ -72,7 +72,7 @@ namespace ReqIFExchange.Jobs
                 string errorMessage = fieldLabelLookup.ReplaceFieldLabelsInString(rpcE.Message);
                 this.importParams.ImportLog.AddFatalError(errorMessage, MessageSource.HelixPELROBEX, MessageResolution.NotImported);
                 this.importParams.ServiceLogger.LogError(rpcE, fatalErrorMessage);
-                result = new CTTErrorJobResult(fatalErrorMessage, null, PELROBEXDotNetCore.CmdStatus.INDEX);
+                result = new CTTErrorJobResult(fatalErrorMessage, serverMessage: null, PELROBEXDotNetCore.CmdStatus.INDEX);
             }
             catch (CTTReqIFImportAbortException abortE)
             {
@@ -80,7 +80,7 @@ namespace ReqIFExchange.Jobs
                 this.importParams.ImportLog.AddFatalError(errorMessage, abortE.ErrorSource, abortE.Resolution);
                 // An abort is not written to the service log, only to the import log, with the
                 // source and resolution the exception carries.
-                result = new CTTErrorJobResult(fatalErrorMessage, null, PELROBEXDotNetCore.CmdStatus.NO_DOC_OR_COL);
+                result = new CTTErrorJobResult(fatalErrorMessage, serverMessage: null, PELROBEXDotNetCore.CmdStatus.NO_DOC_OR_COL);
             }
             catch (Exception e)
             {

@@ -1,6 +1,6 @@
 namespace PELROBEXDotNetCore.Fields;
 
-public class CTTFieldDefinitionInteger : CTTFieldDefinition
+public class CTTFieldDefinitionInteger : CTTFieldDefinitionSingleLineString
 {
     private static readonly CTTFieldTypeName TypeName = new CTTFieldTypeName("integer", "Integer");
 

@@ -1,6 +1,6 @@
 namespace PELROBEXDotNetCore.Fields;
 
-public class CTTFieldDefinitionReal : CTTFieldDefinition
+public class CTTFieldDefinitionReal : CTTFieldDefinitionSingleLineString
 {
     private static readonly CTTFieldTypeName TypeName = new CTTFieldTypeName("real number", "Real number");
 

@@ -18,6 +18,6 @@ namespace ReqIFExchange.Controllers.Results
             logger?.LogError($"{errPrefix} {ServerMessage}");
         }
 
-        private static readonly string ServerMessage = $"User session was not found on the {Resources.ReqIFServiceName}.";
+        private static readonly string ServerMessage = $"User session was not found on the {Properties.Resources.ReqIFServiceName}.";
     }
 }

@@ -55,7 +55,7 @@ namespace ReqIFExchange.Database.Models.HALM
         /// </summary>
         public CTTTypeIdentifier GetTypeIdentifier()
         {
-            return new CTTTypeIdentifier(CTTHALMDbEntityTypeTools.GetTableID(EntityDbType), (Constants.RecordID)(SubTypeId));
+            return new CTTTypeIdentifier(CTTHALMDbEntityTypeTools.GetTableID(EntityDbType), (PELROBEXDotNetCore.Constants.RecordID)(SubTypeId));
         }
 
         public CTTCompositeFieldIdentifier GetFieldIdentifier()

@@ -1,3 +1,4 @@
+using ReqIFExchange.ReqIF;
 using ReqIFExchange.ReqIF.Import;
 
 namespace ReqIFExchange.Pages.Shared.ReportSummaryTable;
