@@ -159,7 +159,7 @@ namespace ReqIFExchange
       }
       private static WebApplication BuildWebApplication(string[] args, IConfiguration appConfiguration)
       {
-         var builder = WebApplication.CreateBuilder(args);
+         var builder = WebApplication.CreateBuilder(args.Where(arg => arg != "--standalone").ToArray());
 
          builder.Services.AddMemoryCache();
          builder.Services.AddDbContext<CTTReqIFDbContext>(options =>
@@ -214,6 +214,8 @@ namespace ReqIFExchange
          // Removes the default sources so only the ones added below apply. Later sources override
          // earlier ones, which is why the command line is added again at the end.
          configurationBuilder.Sources.Clear();
+         // The switch --standalone has no value: left in, the command-line provider would take the next argument as its value.
+         args = args?.Where(arg => arg != "--standalone").ToArray();
 
          // Load values from command line first, since command-line values should override any other provider
          if(args != null)

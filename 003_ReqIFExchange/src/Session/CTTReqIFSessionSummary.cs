@@ -18,8 +18,8 @@ namespace ReqIFExchange.Session
       public CTTReqIFSessionSummary(CTTReqIFSession session)
       {
          LastActive = session.LastActive;
-         // Requires an initialized client context, because PELROBEXAuthToken is dereferenced here.
-         ProjectName = session.ClientContext.PELROBEXAuthToken.GetProjectName();
+         // A session whose context failed to initialize (a malformed token) has no project name.
+         ProjectName = session.ClientContext.PELROBEXAuthToken?.GetProjectName();
          Username = session.ClientContext.Username;
          JobCount = session.GetActiveJobCount();
       }
