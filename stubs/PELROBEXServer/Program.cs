@@ -60,7 +60,7 @@ public static class Program
 
                 (int status, string payloadJson, string error) = RPCHandlers.Handle(request);
                 Console.WriteLine($"#{request.RequestId} {request.Method} client={request.ClientType} -> {status}"
-                    + (error == null ? "" : $" ({error})"));
+                    + (error == null ? "" : $" ({error})") + (RPCHandlers.TakeCallNote() is string note ? $": {note}" : ""));
 
                 var writer = new BinaryWriter(stream);
                 writer.Write((uint)status);

@@ -7,8 +7,8 @@ namespace PELROBEXServer;
 
 public static partial class RPCHandlers
 {
-    public const string ProjectName = "ReqIF Sample Project";
-    public const string ProjectUUID = "5b0c3f2e-8d41-4c6a-9e27-1f3a7d9b6c05";
+    public static string ProjectName => (string)project["name"];
+    public static string ProjectUUID => (string)project["uuid"];
 
     public static (int status, string payloadJson, string error) Handle(Request request)
     {
@@ -17,7 +17,7 @@ public static partial class RPCHandlers
             case "GetProductVersion":
                 return Reply(new { major = 1, minor = 0, build = 0, version = "1.0.0 (stand-in)" });
             default:
-                return Fail(CmdStatus.API_FAIL, $"unknown method: {request.Method}");
+                return HandleProjectCall(request);
         }
     }
 
