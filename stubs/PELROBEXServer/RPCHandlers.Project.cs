@@ -33,6 +33,7 @@ public static partial class RPCHandlers
         var itemType = (TableID)(payload["itemType"]?.GetValue<int>() ?? 0);
         var subItemType = (TableID)(payload["subItemType"]?.GetValue<int>() ?? 0);
         uint itemID = payload["itemID"]?.GetValue<uint>() ?? 0;
+        callNote = request.Method == "GetItems" ? $"{itemType}" : null;
         lock (stateLock)
         {
             switch (request.Method, itemType, subItemType)
@@ -71,7 +72,6 @@ public static partial class RPCHandlers
 
     static (int, string, string) NotFound(string message)
     {
-        callNote = message;
         return Fail(CmdStatus.kTargetNotFound, message);
     }
 
@@ -228,7 +228,6 @@ public static partial class RPCHandlers
         }
         if (content == null)
         {
-            callNote = $"no file for '{fileName}'";
             return Fail(CmdStatus.FILENOTFOUND, $"The attachment '{fileName}' has no file.");
         }
         attachments[nextID] = (fileName, content);
