@@ -10,5 +10,9 @@ public enum CTTFieldSecurityMode
     /// </summary>
     Invalid = 0,
     Add,
-    Edit
+    Edit,
+    /// <summary>
+    /// Typing a value by hand, whether adding or editing, so both restrictions apply.
+    /// </summary>
+    ManualEntry = 3
 }

@@ -1,0 +1,16 @@
+namespace PELROBEXDotNetCore.Fields;
+
+public class CTTFieldDefinitionReal : CTTFieldDefinition
+{
+    private static readonly CTTFieldTypeName TypeName = new CTTFieldTypeName("real number", "Real number");
+
+    public CTTFieldDefinitionReal(CTTCompositeFieldIdentifier id, CTTFieldCode fieldCode, string label, string longName, bool isCustom,
+        bool isNotDisplayable, bool isEditable)
+        : base(id, fieldCode, label, longName, isCustom, isNotDisplayable, isEditable)
+    {
+    }
+
+    public override CTTFieldTypeName GetFieldTypeName() => TypeName;
+
+    public override TRETURN Accept<TRETURN>(ITTFieldDefinitionVisitor<TRETURN> visitor) => visitor.Visit(this);
+}

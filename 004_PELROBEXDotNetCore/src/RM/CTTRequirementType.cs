@@ -1,0 +1,16 @@
+using PELROBEXDotNetCore.Constants;
+
+namespace PELROBEXDotNetCore.RM;
+
+public class CTTRequirementType
+{
+    public CTTRequirementType(RecordID id, string name)
+    {
+        Name = name;
+        Identifier = new CTTTypeIdentifier(TableID.RequirementTypes, id, name);
+    }
+
+    public string Name { get; }
+
+    public CTTTypeIdentifier Identifier { get; }
+}

@@ -1,0 +1,9 @@
+namespace PELROBEXDotNetCore;
+
+public static class Resources
+{
+    /// <summary>
+    /// The product's display name used in messages.
+    /// </summary>
+    public static string PELROBEXProductName => "PELROBEX";
+}
