@@ -55,12 +55,15 @@ namespace ReqIFExchange
          {
             // While disabled, the loop polls every five seconds instead of exiting, so a later
             // interval change still takes effect.
-            if (ServiceLoopInterval != TimeSpan.MinValue)
+            // Read once: an iteration that stops the application sets the interval to MinValue,
+            // which Task.Delay rejects.
+            var interval = ServiceLoopInterval;
+            if (interval != TimeSpan.MinValue)
             {
                RunServiceLoopIteration();
                // Cancellation makes Task.Delay throw, which ends ExecuteAsync rather than
                // finishing one last iteration.
-               await Task.Delay(ServiceLoopInterval, stoppingToken);
+               await Task.Delay(interval, stoppingToken);
             }
             else
             {
