@@ -33,7 +33,7 @@ namespace ReqIFExchange.ReqIF.Import
         public CTTReqIFHtmlFileObject(string filePath)
         {
             FilePath = filePath;
-            MimeType = MimeTypeMap.GetMimeType(filePath);
+            MimeType = MimeTypeMap.GetMimeType(Path.GetExtension(filePath));
         }
 
         public string FilePath { get; }
@@ -163,7 +163,7 @@ namespace ReqIFExchange.ReqIF.Import
                 if (mimeType == null)
                 {
                     // With no type attribute, the type is guessed from the file extension.
-                    mimeType = MimeTypeMap.GetMimeType(filename);
+                    mimeType = MimeTypeMap.GetMimeType(Path.GetExtension(filename));
                 }
 
                 if (removeAllObjects || !SupportedInlineImageTypes.Contains(mimeType))
