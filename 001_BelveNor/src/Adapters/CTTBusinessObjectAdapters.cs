@@ -34,10 +34,10 @@ namespace BelveNor.Adapters
 				"boolean" => new CTTFieldDefinitionBoolean(id, x.code, x.label, x.longName, x.isCustom, x.isNotDisplayable, x.isEditable),
 				"calculated" => new CTTFieldDefinitionCalculated(id, x.code, x.label, x.longName, x.isCustom, x.isNotDisplayable, x.isEditable),
 				"date" => new CTTFieldDefinitionDate(id, x.code, x.label, x.longName, x.isCustom, x.isNotDisplayable, x.isEditable, x.includeTime),
-				"integer" => new CTTFieldDefinitionInteger(id, x.code, x.label, x.longName, x.isCustom, x.isNotDisplayable, x.isEditable),
+				"integer" => new CTTFieldDefinitionInteger(id, x.code, x.label, x.longName, x.isCustom, x.isNotDisplayable, x.isEditable) { MaxLength = x.maxLength },
 				"menu" => new CTTFieldDefinitionMenu(id, x.code, x.label, x.longName, x.isCustom, x.isNotDisplayable, x.isEditable, x.menuID, x.multiSelect),
 				"userCustomerMenu" => new CTTFieldDefinitionUserCustomerMenu(id, x.code, x.label, x.longName, x.isCustom, x.isNotDisplayable, x.isEditable, x.menuID, x.multiSelect),
-				"real" => new CTTFieldDefinitionReal(id, x.code, x.label, x.longName, x.isCustom, x.isNotDisplayable, x.isEditable),
+				"real" => new CTTFieldDefinitionReal(id, x.code, x.label, x.longName, x.isCustom, x.isNotDisplayable, x.isEditable) { MaxLength = x.maxLength },
 				"multiLineString" => new CTTFieldDefinitionMultiLineString(id, x.code, x.label, x.longName, x.isCustom, x.isNotDisplayable, x.isEditable),
 				"state" => new CTTFieldDefinitionStateAttribute(id, x.code, x.label, x.longName, x.isCustom, x.isNotDisplayable, x.isEditable),
 				_ => new CTTFieldDefinitionSingleLineString(id, x.code, x.label, x.longName, x.isCustom, x.isNotDisplayable, x.isEditable) { MaxLength = x.maxLength }
