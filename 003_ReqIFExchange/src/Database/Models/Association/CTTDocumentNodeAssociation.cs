@@ -81,13 +81,13 @@ namespace ReqIFExchange.Database.Models.Association
                 NodeId = (uint)metaNode.ALMID
             };
 
-            // The node model is new, so its Id is still the default when copied into the
-            // association.
+            // The node model and the import are new, so they are set as navigations and inserted
+            // together with the association.
             var result = new CTTDocumentNodeAssociation()
             {
-                SpecHierarchyId = reqIFSpecHierarchy.Id,
-                HALMDocumentNodeId = halmDocumentNode.Id,
-                ImportModelId = importModel.Id
+                SpecHierarchy = reqIFSpecHierarchy,
+                HALMDocumentNode = halmDocumentNode,
+                ImportModel = importModel
             };
             
 
