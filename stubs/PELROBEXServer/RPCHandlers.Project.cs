@@ -93,7 +93,7 @@ public static partial class RPCHandlers
     }
 
     /// <summary>
-    /// One entry per item in request order: {"id":n}, or {"error":{...}} for an item whose type, a field or a menu
+    /// One entry per item in request order: {"id":n}, or {"error":{...}} for an item that lacks a required field or whose type, a field or a menu
     /// value the project lacks.
     /// </summary>
     static (int, string, string) CreateItems(TableID itemType, JsonArray items)
@@ -131,6 +131,13 @@ public static partial class RPCHandlers
             if (!project["requirementTypes"].AsArray().Any(x => (uint)x["id"] == typeID))
             {
                 return $"The requirement type {typeID} does not exist.";
+            }
+        }
+        foreach (JsonNode required in project["fieldDefinitions"].AsArray().Where(x => (bool?)x["required"] == true && (TableID)(int)x["entityType"] == itemType))
+        {
+            if (!(item["fields"]?.AsArray() ?? new JsonArray()).Any(x => (int)x["id"] == (int)required["id"] && !string.IsNullOrWhiteSpace((string)x["string"])))
+            {
+                return $"The {required["label"]} field is required.";
             }
         }
         foreach (JsonNode field in item["fields"]?.AsArray() ?? new JsonArray())
