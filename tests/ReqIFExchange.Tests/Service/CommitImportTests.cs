@@ -50,7 +50,9 @@ public class CommitImportTests(ServiceFixture service)
         Assert.Equal("{}", (await RunJob(session, "api/v1/import/commit", new { ESigID = "" })).GetRawText());
 
         // In creation order: requirements, the document, the attachment, the document nodes, the links.
-        string[] lines = service.ServerLines.Skip(before).Where(x => x.Contains("Create")).ToArray();
+        string[] lines = [];
+        for (int i = 0; i < 50 && lines.Length < 5; i++, await Task.Delay(100))
+            lines = service.ServerLines.Skip(before).Where(x => x.Contains("Create")).ToArray();
         Assert.True(lines.Length == 5, string.Join("\n", lines));
         Match requirements = Regex.Match(lines[0], @"Requirement: (\d+), (\d+), #2 failed \(The Summary field is required\.\), (\d+)$");
         Assert.True(requirements.Success, lines[0]);
