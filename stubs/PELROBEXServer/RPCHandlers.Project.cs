@@ -93,8 +93,8 @@ public static partial class RPCHandlers
     }
 
     /// <summary>
-    /// One entry per item in request order: {"id":n}, or {"error":{...}} for an item that lacks a required field or whose type, a field or a menu
-    /// value the project lacks.
+    /// One entry per item in request order: {"id":n}, or {"error":{...}} for an item that lacks a required field, or
+    /// whose type, a field or a menu value the project lacks.
     /// </summary>
     static (int, string, string) CreateItems(TableID itemType, JsonArray items)
     {
