@@ -1,6 +1,7 @@
 // Stand-in server: the answers to the configuration and creation calls, read from the project data file project.json
-// beside the program. Created items live in memory only. Every payload names its table in itemType (a TableID code);
-// creations of sub-items also name the parent in itemID and the kind in subItemType.
+// beside the program. Created items live in memory; the next record id and the menu items it added are kept across
+// restarts in the state file state.json beside project.json. Every payload names its table in itemType (a TableID
+// code); creations of sub-items also name the parent in itemID and the kind in subItemType.
 using System.Text.Json.Nodes;
 using PELROBEXDotNetCore;
 
@@ -13,7 +14,36 @@ public static partial class RPCHandlers
     static readonly Dictionary<uint, TableID> createdItems = new Dictionary<uint, TableID>();
     static readonly Dictionary<uint, int> topNodeCounts = new Dictionary<uint, int>();
     static readonly Dictionary<uint, (string name, byte[] content)> attachments = new Dictionary<uint, (string, byte[])>();
-    static uint nextID = 1000;
+    static readonly string statePath = Path.Combine(AppContext.BaseDirectory, "state.json");
+    static readonly JsonObject state = File.Exists(statePath) ? JsonNode.Parse(File.ReadAllText(statePath)).AsObject()
+        : new JsonObject { ["nextID"] = 1000, ["menuItems"] = new JsonArray() };
+    static uint nextID = (uint)state["nextID"];
+
+    static RPCHandlers()
+    {
+        foreach (JsonNode item in state["menuItems"].AsArray())
+        {
+            Menu((uint)item["menu"])?["items"].AsArray().Add(new JsonObject { ["id"] = (uint)item["id"], ["label"] = (string)item["label"] });
+        }
+    }
+
+    /// <summary>
+    /// Writes the state file when the last call created something; a new file replaces the old one whole.
+    /// </summary>
+    static void SaveState()
+    {
+        lock (stateLock)
+        {
+            if ((uint)state["nextID"] == nextID)
+            {
+                return;
+            }
+            state["nextID"] = nextID;
+            string written = $"{statePath}.{Environment.ProcessId}";
+            File.WriteAllText(written, state.ToJsonString());
+            File.Move(written, statePath, true);
+        }
+    }
 
     /// <summary>
     /// What the last call on this thread created or refused, for its console line.
@@ -86,6 +116,7 @@ public static partial class RPCHandlers
         {
             var newItem = new JsonObject { ["id"] = nextID++, ["label"] = (string)item["label"] };
             menu["items"].AsArray().Add(newItem);
+            state["menuItems"].AsArray().Add(new JsonObject { ["menu"] = menuID, ["id"] = (uint)newItem["id"], ["label"] = (string)item["label"] });
             created.Add(newItem.DeepClone());
         }
         callNote = $"menu {menuID}: created " + string.Join(", ", created.Select(x => $"{x["id"]} '{x["label"]}'"));

@@ -17,7 +17,14 @@ public static partial class RPCHandlers
             case "GetProductVersion":
                 return Reply(new { major = 1, minor = 0, build = 0, version = "1.0.0 (stand-in)" });
             default:
-                return HandleProjectCall(request);
+                try
+                {
+                    return HandleProjectCall(request);
+                }
+                finally
+                {
+                    SaveState();
+                }
         }
     }
 
