@@ -16,7 +16,7 @@ public static partial class RPCHandlers
     static readonly Dictionary<uint, (string name, byte[] content)> attachments = new Dictionary<uint, (string, byte[])>();
     static readonly string statePath = Path.Combine(AppContext.BaseDirectory, "state.json");
     static readonly JsonObject state = File.Exists(statePath) ? JsonNode.Parse(File.ReadAllText(statePath)).AsObject()
-        : new JsonObject { ["nextID"] = 1000, ["menuItems"] = new JsonArray() };
+        : new JsonObject { ["nextID"] = 1000u, ["menuItems"] = new JsonArray() };
     static uint nextID = (uint)state["nextID"];
 
     static RPCHandlers()
