@@ -128,11 +128,12 @@ namespace ReqIFExchange
                   {
                      var lastModified = File.GetLastWriteTimeUtc(filePath);
                      // The file is re-read only when its write time moves forward, so an unchanged
-                     // key is served from memory.
+                     // key is served from memory. The time is stored only after a successful read,
+                     // so a failed read is tried again on the next call.
                      if(rsaKeyFileLastModified == null || lastModified > rsaKeyFileLastModified)
                      {
-                        rsaKeyFileLastModified = lastModified;
                         rsaKeyFileContent = File.ReadAllText(filePath);
+                        rsaKeyFileLastModified = lastModified;
                      }
                      rsaKey = rsaKeyFileContent;
                   }

@@ -102,9 +102,12 @@ public class JobsController : ControllerBase
                 };
             result = new CTTServiceErrorResult( e, 404 );
             }
-        if ( result is CTTServiceError error2 && !string.IsNullOrWhiteSpace( error2.serverError ) )
+        if ( result is CTTServiceErrorResult { Value: CTTServiceErrorList errorList } )
             {
-            logger.LogError( error2.serverError );
+            foreach ( CTTServiceError error2 in errorList.errors.Where( x => !string.IsNullOrWhiteSpace( x.serverError ) ) )
+                {
+                logger.LogError( error2.serverError );
+                }
             }
         return result;
         }

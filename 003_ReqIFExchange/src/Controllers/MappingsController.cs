@@ -108,7 +108,7 @@ public class MappingsController : ControllerBase
                         TotalIDCount = reqIFIds.Count,
                         Filename = ti.im.Filename
                         }
-                    );
+                    ).ToList();
 
                 result = new JsonResult( new CTTGetImportTypeMappingsResult {Mappings = mappings} );
                 }

@@ -31,15 +31,16 @@ namespace ReqIFExchange.Controllers
         public ActionResult Post([FromBody] CTTSpawnSessionParams sessionParams)
         {
             ActionResult result = null;
+            string newSessionID = null;
             try
             {
-                sessionManager.CreateSession(out var newSession, out var newSessionID);
+                sessionManager.CreateSession(out var newSession, out newSessionID);
                 newSession.ClientContext.InitializeContext(sessionParams, _logger);
                 if (!System.IO.Directory.Exists(newSession.ClientContext.ReqIFDirectoryPath))
                 {
                     result = new CTTServiceErrorResult($"Cannot start the ReqIF import process. {CTTServiceError.SeeLogsMsg}",
                                         $"Cannot start the ReqIF import process. Cannot find the ReqIF root directory at {newSession.ClientContext.ReqIFDirectoryPath}", 400, CmdStatus.FILENOTFOUND);
-
+                    sessionManager.DestroySession(newSessionID);
                 }
                 else
                 {
@@ -61,11 +62,18 @@ namespace ReqIFExchange.Controllers
                     {
                         result = new CTTSpawnSessionResult(newSessionID);
                     }
+                    else
+                    {
+                        result = new CTTServiceErrorResult($"Cannot start the ReqIF import process. {CTTServiceError.SeeLogsMsg}",
+                                            $"Cannot start the ReqIF import process. Cannot find a ReqIF document in {newSession.ClientContext.ReqIFDirectoryPath}", 400, CmdStatus.FILENOTFOUND);
+                        sessionManager.DestroySession(newSessionID);
+                    }
                 }
             }
             catch (Exception e)
             {
                 _logger.LogError( e, "Cannot start the ReqIF import process. An exception occurred when creating a new session.");
+                sessionManager.DestroySession(newSessionID);
                 result = new CTTServiceErrorResult("Cannot start the ReqIF import process.",
                                         "Cannot start the ReqIF import process. An exception occurred when creating a new session.", 500,
                                         CmdStatus.UNKNOWNERROR);

@@ -75,15 +75,11 @@ namespace ReqIFExchange.Database
         #endregion Public DB Sets
         #region Public Functions
         /// <summary>
-        /// The context disposes the logger factory it was handed, so the factory must not be shared
-        /// with anything that outlives this context.
+        /// The logger factory the context was handed belongs to the host and outlives this
+        /// context, so it is not disposed here.
         /// </summary>
         public override void Dispose()
         {
-            if (this.loggerFactory != null)
-            {
-                this.loggerFactory.Dispose();
-            }
             base.Dispose();
         }
         #region db model getter or create

@@ -40,13 +40,15 @@ namespace ReqIFExchange.Jobs
 
             string fatalErrorMessage = "Cannot import ReqIF data. See the import log for more information.";
 
-            // Runs before the try block, so a failure here is not caught by these handlers.
-            this.EnsureServerDataLookupIsPopulated();
-
-            PELROBEXDotNetCore.Fields.ITTFieldLabelLookup fieldLabelLookup = this.importParams.ServerDataLookup.FieldLabelLookup;
+            PELROBEXDotNetCore.Fields.ITTFieldLabelLookup fieldLabelLookup = null;
 
             try
              {
+                // Inside the try block, so a failed lookup ends in the import log and an error
+                // result like any other failure.
+                this.EnsureServerDataLookupIsPopulated();
+                fieldLabelLookup = this.importParams.ServerDataLookup.FieldLabelLookup;
+
                 var importCommitter = new CTTImportComitter(this.importParams);
                 importCommitter.ProgressChanged += ImportCommitter_ProgressChanged;
 
@@ -84,7 +86,8 @@ namespace ReqIFExchange.Jobs
             }
             catch (Exception e)
             {
-                string errorMessage = fieldLabelLookup.ReplaceFieldLabelsInString(e.Message);
+                // The field labels are missing when their lookup is what failed.
+                string errorMessage = fieldLabelLookup?.ReplaceFieldLabelsInString(e.Message) ?? e.Message;
 
                 string userMsg = "Cannot import ReqIF data. " + errorMessage;
                 this.importParams.ImportLog.AddFatalError(userMsg, MessageSource.HelixPELROBEX, MessageResolution.NotImported);

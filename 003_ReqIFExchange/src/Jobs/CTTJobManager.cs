@@ -92,8 +92,7 @@ namespace ReqIFExchange.Jobs
             public void JobFinished(ITTJobResult result)
             {
                 this.Result = result;
-                // JobTimer keeps running after this, so the active-time check in maintenance still
-                // sees the whole age of the job.
+                this.JobTimer.Stop();
                 this.JobFinishedTimer.Start();
             }
         }
@@ -347,7 +346,7 @@ namespace ReqIFExchange.Jobs
 
                     // Implement a time-out / hard-stop (cancellation) for jobs that are running too long.
                     // Be diligent about giving jobs some time to respond to the cancellation request.
-                    if (entry.JobTimer.ElapsedMilliseconds > this.ActiveJobLimit.TotalMilliseconds)
+                    if (!entry.IsFinished && entry.JobTimer.ElapsedMilliseconds > this.ActiveJobLimit.TotalMilliseconds)
                     {
                         entry.CancellationSource?.Cancel();
                         log.LogWarning("Timing out {JobName} job that has been running for {JobTimer}", entry.Job.LogName, entry.JobTimer);

@@ -46,9 +46,9 @@ namespace ReqIFExchange.RPC {
 					// The server's error names the encoding it expects, so the setting is flipped
 					// to match and the next iteration retries with it.
 					if (rpcException.ResultStatus == PELROBEXDotNetCore.CmdStatus.ERR_USE_RSA_ENCRYPTION) {
-						serviceConfiguration.UseRSAEncryption = false;
-					} else if (rpcException.ResultStatus == PELROBEXDotNetCore.CmdStatus.ERR_USE_BASE64_ENCODING) {
 						serviceConfiguration.UseRSAEncryption = true;
+					} else if (rpcException.ResultStatus == PELROBEXDotNetCore.CmdStatus.ERR_USE_BASE64_ENCODING) {
+						serviceConfiguration.UseRSAEncryption = false;
 					}
 				}
 				HeartBeatFailureCount++;

@@ -430,20 +430,19 @@ public class CTTReqIFComms
                     {
                         throw new CTTReqIFException($"RequirementID mismatch while processing input vs output RPC document nodes. Expected {currentMetaNode.GetNode()?.requirementID} == {succeededNode.requirementID}. Output Outline #: {succeededNode.outlineNumber}");
                     }
+
+                    // Both indices advance together, and only past a matched pair, so a returned
+                    // node left without a meta node is not counted as processed.
+                    rpcIndex++;
+                    metaLookupIndex++;
                 }
-
-
-                // Both indices advance together. After the skip loop, metaLookupIndex points at
-                // the node just matched, so the next pass starts at the meta node after it.
-                rpcIndex++;
-                metaLookupIndex++;
             }
 
             // Leftover returned nodes mean some server results had no meta node to land on.
             // Leftover meta nodes are allowed, and they stay in their current status.
             if (rpcIndex < rpcOutputNodes.Count)
             {
-                throw new CTTReqIFException($"Failed to completely process 'Create Document Nodes' RPC response. Only processed {rpcIndex+1} nodes out of {rpcOutputNodes.Count}.  Processed {metaLookupIndex+1} meta nodes out of {metaNodes.Count}.");
+                throw new CTTReqIFException($"Failed to completely process 'Create Document Nodes' RPC response. Only processed {rpcIndex} nodes out of {rpcOutputNodes.Count}.  Processed {metaLookupIndex} meta nodes out of {metaNodes.Count}.");
             }
         }
         else if (metaNodes is null ^ rpcOutputNodes is null) // These two should either be both set, or both null.

@@ -40,9 +40,9 @@ namespace ReqIFExchange.Win
          {
             if( alreliaKey != null )
             {
-               // The cast assumes a DWORD value. A missing value or another type throws here, and
-               // Convert.ToUInt16 throws for numbers outside 0–65535.
-               int keyval = (int)alreliaKey.GetValue( ServerPortValueName );
+               // The cast assumes a DWORD value. A missing value reads as 0, another type throws
+               // here, and Convert.ToUInt16 throws for numbers outside 0–65535.
+               int keyval = (int)alreliaKey.GetValue( ServerPortValueName, 0 );
                slPort = Convert.ToUInt16( keyval );
             }
          }

@@ -99,6 +99,25 @@ public class CommitImportTests(ServiceFixture service)
     }
 
     [Fact]
+    public async Task NodesOfAnUnmappedTypeAreLeftOutOfTheDocumentAndTheCommitFinishes()
+    {
+        // Without SOT-REQ, SH-1's children SH-1-1 and SH-1-2 fail before the import; SH-1 and SH-2 remain.
+        string sample = service.CopySample();
+        string session = await Session(sample, service.Token);
+        string mapping = Path.Combine(sample, "information-only.yaml");
+        File.WriteAllText(mapping, Regex.Replace(Mapping, @"- reqifID: SOT-REQ[\s\S]*?(?=- reqifID: SOT-INFO)", ""));
+        Assert.Equal("{}", (await RunJob(session, "api/v1/import/generate", new { mappingFilePath = mapping })).GetRawText());
+        int before = service.ServerLines.Count;
+
+        Assert.Equal("{}", (await RunJob(session, "api/v1/import/commit", new { ESigID = "" })).GetRawText());
+
+        string nodes = null;
+        for (int i = 0; i < 50 && nodes == null; i++, await Task.Delay(100))
+            nodes = service.ServerLines.Skip(before).FirstOrDefault(x => x.Contains("created"));
+        Assert.Matches(@"document \d+: created \d+ \(1 -> \d+\), \d+ \(2 -> \d+\)$", nodes);
+    }
+
+    [Fact]
     public async Task CommitBeforeAValidationIsAConflict()
     {
         string session = await Session(service.CopySample(), service.Token);

@@ -46,6 +46,33 @@ public class GenerateMappingTests(ServiceFixture service)
     }
 
     [Fact]
+    public async Task AnAttributeWithoutALongNameIsGeneratedAndABrokenProjectMappingFileIsKept()
+    {
+        // The format allows an AttributeDefinition without LONG-NAME; the default mapping is looked up by that name.
+        string folder = service.CopySample();
+        string reqif = Path.Combine(folder, "sample.reqif");
+        File.WriteAllText(reqif, File.ReadAllText(reqif).Replace(" LONG-NAME=\"Priority\"", ""));
+        var (status, result) = await Generate(await Session(service.SpawnSessionBody(folder, "generate-no-long-name")));
+        Assert.Equal(HttpStatusCode.OK, status);
+        Assert.Contains("mappingFilePath", result);
+
+        // The project's default mapping file with a syntax error fails the job and is not overwritten with the defaults.
+        string projectFile = Path.Combine(service.WorkDirectory, "DefaultMappings", "default_mapping_5b0c3f2e8d414c6a9e271f3a7d9b6c05.json");
+        const string broken = "{\"RequirementFields\": [ {\"ReqIFName\": \"Priority\", ";
+        File.WriteAllText(projectFile, broken);
+        try
+        {
+            (status, _) = await Generate(await Session(service.SpawnSessionBody(service.CopySample(), "generate-broken-file")));
+            Assert.Equal(HttpStatusCode.InternalServerError, status);
+            Assert.Equal(broken, File.ReadAllText(projectFile));
+        }
+        finally
+        {
+            File.Delete(projectFile);
+        }
+    }
+
+    [Fact]
     public async Task TargetInformationPageListsWhatTheSessionMayImportInto()
     {
         // ReqIFImport allowed in general but not for the "Functional" type (3); "Weight" (13) is view-only.
@@ -84,6 +111,16 @@ public class GenerateMappingTests(ServiceFixture service)
             Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
             Assert.Equal((int)CmdStatus.INVALIDSESSION, (await ServiceFixture.Json(response)).GetProperty("errors")[0].GetProperty("cmdStat").GetInt32());
         }
+    }
+
+    async Task<(HttpStatusCode, string)> Generate(string session)
+    {
+        var started = await service.Client.SendAsync(Post("api/v1/mappings/generate", session, "{}"));
+        string job = "api/v1/jobs/" + (await ServiceFixture.Json(started)).GetProperty("jobID").GetString();
+        for (int i = 0; i < 100 && !(await ServiceFixture.Json(await service.Client.GetAsync(job + "/status"))).GetProperty("complete").GetBoolean(); i++)
+            await Task.Delay(100);
+        var result = await service.Client.SendAsync(new HttpRequestMessage(HttpMethod.Get, job) { Headers = { { "x-session-id", session } } });
+        return (result.StatusCode, await result.Content.ReadAsStringAsync());
     }
 
     async Task<string> Session(HttpContent body) =>

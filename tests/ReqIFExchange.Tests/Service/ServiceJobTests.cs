@@ -66,6 +66,9 @@ public class ServiceJobTests(ServiceFixture service)
         Assert.Equal((int)CmdStatus.FILENOTFOUND, (await ServiceFixture.Json(missing)).GetProperty("errors")[0].GetProperty("cmdStat").GetInt32());
         Assert.Equal(HttpStatusCode.InternalServerError, malformed.StatusCode);
         Assert.Equal((int)CmdStatus.UNKNOWNERROR, (await ServiceFixture.Json(malformed)).GetProperty("errors")[0].GetProperty("cmdStat").GetInt32());
+        // Neither failed session stays behind (the one with the malformed token never got its username).
+        Assert.DoesNotContain((await ServiceFixture.Json(await service.Client.GetAsync("api/v1/sessions"))).EnumerateArray(),
+            x => x.GetProperty("username").GetString() is "missing-folder" or null);
     }
 
     [Fact]

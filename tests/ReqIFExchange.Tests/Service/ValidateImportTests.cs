@@ -44,6 +44,42 @@ public class ValidateImportTests(ServiceFixture service)
     }
 
     [Fact]
+    public async Task EmptyMappingSectionsAndAnEmptyEnumerationValueValidate()
+    {
+        string folder = service.CopySample();
+        string reqif = Path.Combine(folder, "sample.reqif");
+        // SO-3's priority selects no value; the mapping names AD-REQ-PRIO's menu field but leaves two mapping sections empty.
+        File.WriteAllText(reqif, File.ReadAllText(reqif).Replace("<VALUES><ENUM-VALUE-REF>EV-PRIO-LOW</ENUM-VALUE-REF></VALUES>", "<VALUES></VALUES>"));
+        string mapping = Path.Combine(folder, "empty-sections.yaml");
+        File.WriteAllText(mapping, """
+            objectTypes:
+            - reqifID: SOT-REQ
+              HALMMapping:
+                itemType: Requirement
+              fieldTypes:
+              - reqifID: AD-REQ-PRIO
+                HALMMapping:
+                  fieldCode: RQPRI
+                menuItemMapping:
+                - reqifID: EV-PRIO-HIGH
+                  HALMMapping:
+            - reqifID: SOT-INFO
+              HALMMapping:
+                itemType: Information
+              fieldTypes:
+              - reqifID: AD-INFO-TAGS
+                HALMMapping:
+            """);
+        var created = await service.Client.PostAsync("api/v1/sessions", service.SpawnSessionBody(folder, "validate-empty-sections"));
+        string session = (await ServiceFixture.Json(created)).GetProperty("sessionID").GetString();
+
+        var (status, result) = await Validate(session, new { mappingFilePath = mapping });
+
+        Assert.Equal(HttpStatusCode.OK, status);
+        Assert.Equal("{}", result);
+    }
+
+    [Fact]
     public async Task NeitherOrBothMappingsAreRejectedAndAMissingFileEndsTheJobWithAnError()
     {
         var (session, mappingFile) = await SessionWithGeneratedMapping("validate-rejected");

@@ -155,9 +155,9 @@ namespace ReqIFExchange.ReqIF.Import
         {
             // Process <object> tags.
             string mimeType = nodeToProcess.Attributes["type"]?.Value;
-            // The data attribute is URL-decoded, so "%20" in a reference becomes a space in the
-            // file name.
-            string? filename = HttpUtility.UrlDecode(nodeToProcess.Attributes["data"]?.Value);
+            // The data attribute is percent-decoded, so "%20" in a reference becomes a space in the
+            // file name, while a plus sign stays a plus sign.
+            string? filename = nodeToProcess.Attributes["data"]?.Value is string data ? Uri.UnescapeDataString(data) : null;
             if (!string.IsNullOrEmpty(filename))
             {
                 if (mimeType == null)
@@ -298,6 +298,7 @@ namespace ReqIFExchange.ReqIF.Import
                 {
                     logger.Error(ex, "Cannot import the '{filename}' file. An error occurred when attempting to read '{fullPath}' from disk", filename, fullPath);
                     string message = $"Cannot import the '{filename}' file. An error occurred when attempting to read the file from disk. Ask your administrator to check the {Resources.ReqIFServiceName} log for information.";
+                    importLog.AddError(message, MessageSource.HelixPELROBEX, MessageResolution.NotImported);
                 }
             }
 

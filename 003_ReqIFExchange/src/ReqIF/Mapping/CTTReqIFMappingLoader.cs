@@ -296,8 +296,8 @@ namespace ReqIFExchange.ReqIF.Mapping
                                 List<CTTReqIFEnumValueMapping> menuItemMappings = this.LoadEnumFieldMapping(enumAttribute, enumFieldMapping, attributeYAML);
                                 enumFieldMapping.ValueMappings.AddValueMappings(menuItemMappings);
 
-                                // A missing flag in the YAML is read as false.
-                                enumFieldMapping.CreateOrMapUnmappedValues = attributeYAML.HALMMapping.createOrMapUnmappedMenuItems.GetValueOrDefault();
+                                // A missing flag or mapping section in the YAML is read as false.
+                                enumFieldMapping.CreateOrMapUnmappedValues = attributeYAML.HALMMapping?.createOrMapUnmappedMenuItems ?? false;
                             }
                             fieldMappingLookup.AddFieldMapping(fieldMapping);
                         }
@@ -343,7 +343,7 @@ namespace ReqIFExchange.ReqIF.Mapping
                     {
                         // The menu item name is copied as written and is not checked against the
                         // lifecycle tool here.
-                        CTTReqIFEnumValueMapping enumValueMapping = new CTTReqIFEnumValueMapping(enumValue, enumValueYAML.HALMMapping.menuItemName);
+                        CTTReqIFEnumValueMapping enumValueMapping = new CTTReqIFEnumValueMapping(enumValue, enumValueYAML.HALMMapping?.menuItemName);
                         mapping.Add(enumValueMapping);
                     }
                 }

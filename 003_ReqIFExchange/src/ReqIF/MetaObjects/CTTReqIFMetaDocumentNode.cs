@@ -96,8 +96,8 @@ public class CTTReqIFMetaDocumentNode : CTTReqIFBaseMetaObject, ITTMetaDocumentN
 
             yield return currentNode;
 
-            // Throws if any node's Children is null.
-            foreach (ITTMetaDocumentNode childNode in currentNode.Children)
+            // A node that failed pre-import validation has no Children and adds nothing.
+            foreach (ITTMetaDocumentNode childNode in currentNode.Children ?? Enumerable.Empty<ITTMetaDocumentNode>())
             {
                 nodesToProcess.Push(childNode);
             }
@@ -110,8 +110,8 @@ public class CTTReqIFMetaDocumentNode : CTTReqIFBaseMetaObject, ITTMetaDocumentN
     /// </summary>
     public Node? GetNode()
     {
-        // A second call after a node was built, or with no source hierarchy, also marks the object
-        // Failed.
+        // A call with neither a node nor a source hierarchy marks the object Failed; a node that
+        // was already built or set is returned as it is.
         if (node == null && specHierarchy != null)
         {
 
@@ -140,7 +140,7 @@ public class CTTReqIFMetaDocumentNode : CTTReqIFBaseMetaObject, ITTMetaDocumentN
                 Status = ObjectStatus.Failed;
             }
         }
-        else
+        else if (node == null)
         {
             Status = ObjectStatus.Failed;
         }

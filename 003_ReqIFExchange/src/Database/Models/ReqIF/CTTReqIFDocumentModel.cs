@@ -59,7 +59,7 @@ public class CTTReqIFDocumentModel
         {
             // Null here means neither stored format could be read; callers must handle a null
             // result.
-            logger.LogError( "Failed to read ReqIF type information from the database for ReqIF document {document.Id}", this );
+            logger.LogError( "Failed to read ReqIF type information from the database for ReqIF document {document.Id}", Id );
         }
         return reqIFDocuments;
     }

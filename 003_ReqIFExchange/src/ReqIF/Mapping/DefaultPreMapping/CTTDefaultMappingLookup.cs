@@ -102,9 +102,13 @@ namespace ReqIFExchange.ReqIF.Mapping.DefaultPreMapping
         /// </summary>
         public ITTPreMappingField GetFieldMapping(CTTReqIFSpecificationType specificationType, CTTReqIFAttributeDefinition attributeDefinition)
         {
-            // A LongName absent from the file yields null; a null LongName would make TryGetValue
-            // throw, unlike GetTypeMapping which checks first.
-            defaultSpecificationFieldMappings.TryGetValue(attributeDefinition.LongName, out ITTPreMappingField result);
+            // A LongName absent from the file yields null. A missing LongName is skipped as in
+            // GetTypeMapping, because dictionary keys cannot be null.
+            ITTPreMappingField result = null;
+            if (attributeDefinition.LongName != null)
+            {
+                defaultSpecificationFieldMappings.TryGetValue(attributeDefinition.LongName, out result);
+            }
             return result;
         }
 
@@ -113,7 +117,11 @@ namespace ReqIFExchange.ReqIF.Mapping.DefaultPreMapping
         /// </summary>
         public ITTPreMappingField GetFieldMapping(CTTReqIFSpecObjectType specObjectType, CTTReqIFAttributeDefinition attributeDefinition)
         {
-            defaultSpecObjectFieldMappings.TryGetValue(attributeDefinition.LongName, out ITTPreMappingField result);
+            ITTPreMappingField result = null;
+            if (attributeDefinition.LongName != null)
+            {
+                defaultSpecObjectFieldMappings.TryGetValue(attributeDefinition.LongName, out result);
+            }
             return result;
         }
 
@@ -122,7 +130,11 @@ namespace ReqIFExchange.ReqIF.Mapping.DefaultPreMapping
         /// </summary>
         public ITTPreMappingField GetFieldMapping(CTTReqIFSpecRelationType specRelationType, CTTReqIFAttributeDefinition attributeDefinition)
         {
-            defaultSpecRelationFieldMappings.TryGetValue(attributeDefinition.LongName, out ITTPreMappingField result);
+            ITTPreMappingField result = null;
+            if (attributeDefinition.LongName != null)
+            {
+                defaultSpecRelationFieldMappings.TryGetValue(attributeDefinition.LongName, out result);
+            }
             return result;
         }
 

@@ -84,9 +84,8 @@ public class CTTReqIFAttributeValueEnumerationToFieldConverter : CTTReqIFSpecial
 				importData.ValidationLog.AddError(logMessage, MessageSource.MappingFile, MessageResolution.AutoCorrected);
 			}
 
-			// Only the first value is used; with an empty value list ElementAt(0) throws rather
-			// than returning null.
-			menuItemField.menuItem = ConvertToMenuItemValue(autoMapUnmapped, attributeValue.Values?.ElementAt(0), menuField);
+			// Only the first value is used; an empty value list gives null, and so no field.
+			menuItemField.menuItem = ConvertToMenuItemValue(autoMapUnmapped, attributeValue.Values?.FirstOrDefault(), menuField);
 
 			if (menuItemField.menuItem != null)
 			{

@@ -75,8 +75,8 @@ namespace ReqIFExchange.ReqIF.Mapping.DefaultPreMapping.JSON
         }
 
         /// <summary>
-        /// Returns null when the file can neither be read nor written. Write errors are only
-        /// logged, so callers must handle null.
+        /// Returns null when the file can neither be read nor written, or exists but cannot be
+        /// read. Write errors are only logged, so callers must handle null.
         /// </summary>
         private static async Task<CTTDefaultMappingFile?> LoadOrCreateSpecifiedMappingFile(string directory, string? projectUUID = null)
         {
@@ -89,12 +89,15 @@ namespace ReqIFExchange.ReqIF.Mapping.DefaultPreMapping.JSON
                 try
                 {
                     Directory.CreateDirectory(directory);
-                    // Only reached when loading returned null, which includes a file that exists
-                    // but fails to parse. That file is overwritten with the defaults.
-                    await File.WriteAllTextAsync(filePath, JsonConvert.SerializeObject(DefaultContents, Formatting.Indented, new JsonSerializerSettings
+                    // Only a missing file is written with the defaults; a file that exists but
+                    // fails to load is left as it is.
+                    if (!File.Exists(filePath))
                     {
-                        NullValueHandling = NullValueHandling.Ignore,
-                    }));
+                        await File.WriteAllTextAsync(filePath, JsonConvert.SerializeObject(DefaultContents, Formatting.Indented, new JsonSerializerSettings
+                        {
+                            NullValueHandling = NullValueHandling.Ignore,
+                        }));
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -124,7 +127,7 @@ namespace ReqIFExchange.ReqIF.Mapping.DefaultPreMapping.JSON
                 }
                 catch (Exception ex)
                 {
-                    Log.Error(ex, "Failed to load default ReqIF type mapping file [{filePath}]. Falling back to defaults.", filePath);
+                    Log.Error(ex, "Failed to load default ReqIF type mapping file [{filePath}].", filePath);
                 }
             }
 
