@@ -38,7 +38,7 @@ public sealed class ServiceFixture : IDisposable
         string serverPort = server.StandardOutput.ReadLine().Split(':').Last();
         Task.Run(() => { for (string line; (line = server.StandardOutput.ReadLine()) != null;) ServerLines.Enqueue(line); });
 
-        WorkDirectory = CopyDirectory(Built("003_ReqIFExchange/src"), "reqif-service-");
+        WorkDirectory = CopyDirectory(Built("ReqIFExchange/src"), "reqif-service-");
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
