@@ -39,7 +39,7 @@ public sealed class CTTItemIdentifier : IEquatable<CTTItemIdentifier>
 
     private static TableID GetItemTable(TableID typeTable) => typeTable switch
     {
-        TableID.RequirementTypes => TableID.Requirements,
+        TableID.Subtypes => TableID.Requirements,
         TableID.LinkDefinition => TableID.Links,
         _ => typeTable
     };

@@ -1,8 +1,8 @@
 namespace PELROBEXDotNetCore;
 
 /// <summary>
-/// Identifies item kinds, tables and features by fixed integer codes. Each table has one value;
-/// the aliases at the end are further names for a table that already has one, never new tables.
+/// Identifies item kinds, tables and features by fixed integer codes. Members must keep distinct
+/// values, except for the alias below, or the names collapse onto one value.
 /// </summary>
 public enum TableID
 {
@@ -226,32 +226,4 @@ public enum TableID
     LSDbOptions = 1819501666,
     LSLicenses = 1819503715,
     LSLDAPServer = 1819503731,
-
-    /// <summary>
-    /// Other names the callers use for the tables above. Enum.ToString of an aliased value may
-    /// return any of its names.
-    /// </summary>
-    Requirement = Requirements,
-    REQUIREMENT_UP = Requirements,
-    TABLE_REQUIREMENTS = Requirements,
-    FT_VERSION = Requirements,
-    TestTable = Requirements,
-    Document = RequirementDocuments,
-    REQUIREMENT_DOCUMENT = RequirementDocuments,
-    TABLE_DOCUMENT = RequirementDocuments,
-    TABLE_DOCUMENTS = RequirementDocuments,
-    FT_DOCUMENT = RequirementDocuments,
-    TestSetTable = RequirementDocuments,
-    RequirementTypes = Subtypes,
-    LinkDefinitionV2 = LinkDefinition,
-    LinkDefinitions = LinkDefinition,
-    Link = Links,
-    LINK = Links,
-    /// <summary>
-    /// Link field definitions belong to ReqIFLinkFields; a field lookup also finds them under Links.
-    /// </summary>
-    LinkField = ReqIFLinkFields,
-    LinkTable = ReqIFLinkFields,
-    DocumentNode = nodes,
-    TABLE_DOC_NODE = nodes,
 }

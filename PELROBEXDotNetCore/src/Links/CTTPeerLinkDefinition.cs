@@ -27,7 +27,7 @@ public class CTTPeerLinkDefinition
         Name = name;
         Description = description;
         this.types = types;
-        Identifier = new CTTTypeIdentifier(TableID.LinkDefinitionV2, id, name);
+        Identifier = new CTTTypeIdentifier(TableID.LinkDefinition, id, name);
     }
 
     public string Name { get; }

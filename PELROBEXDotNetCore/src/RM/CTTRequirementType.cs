@@ -7,7 +7,7 @@ public class CTTRequirementType
     public CTTRequirementType(RecordID id, string name)
     {
         Name = name;
-        Identifier = new CTTTypeIdentifier(TableID.RequirementTypes, id, name);
+        Identifier = new CTTTypeIdentifier(TableID.Subtypes, id, name);
     }
 
     public string Name { get; }

@@ -19,10 +19,10 @@ public static class CTTReqIFSpecialFieldDefinitionFactory
 	/// </summary>
 	public static ICollection<CTTFieldDefinition> CreateSpecialFieldDefinitions() => new List<CTTFieldDefinition>
 	{
-		new CTTFieldDefinitionSingleLineString( new CTTCompositeFieldIdentifier( TableID.LinkTable, LinkCommentFieldID, "Comment" ),
+		new CTTFieldDefinitionSingleLineString( new CTTCompositeFieldIdentifier( TableID.ReqIFLinkFields, LinkCommentFieldID, "Comment" ),
 			"COMMENT", "Comment", "Link Comment", false, false, true ) { MaxLength = 255 },
-		BuildFakeAttachmentField( TableID.TestTable, RequirementAttachmentFieldID, "Requirement" ),
-		BuildFakeAttachmentField( TableID.TestSetTable, DocumentAttachmentFieldID, "Requirement Document" )
+		BuildFakeAttachmentField( TableID.Requirements, RequirementAttachmentFieldID, "Requirement" ),
+		BuildFakeAttachmentField( TableID.RequirementDocuments, DocumentAttachmentFieldID, "Requirement Document" )
 	};
 
 	/// <summary>

@@ -21,13 +21,13 @@ public class CTTFieldDefinitionLookupTests
     {
         var lookup = CreateLookup();
 
-        Assert.Equal(1, lookup.GetFieldDefinition(TableID.FT_VERSION, "rqsum").FieldID.Id);
+        Assert.Equal(1, lookup.GetFieldDefinition(TableID.Requirements, "rqsum").FieldID.Id);
         Assert.Equal(1, lookup.GetFieldDefinition(TableID.Requirements, (CTTFieldCode)"RQSUM").FieldID.Id);
         Assert.Null(lookup.GetFieldDefinition(TableID.RequirementDocuments, "RQSUM"));
-        Assert.Equal("RDNAM", (string)lookup.GetFieldDefinitionByName(TableID.FT_DOCUMENT, "document name").FieldCode);
+        Assert.Equal("RDNAM", (string)lookup.GetFieldDefinitionByName(TableID.RequirementDocuments, "document name").FieldCode);
         Assert.Equal("RQNUM", (string)lookup.GetFieldDefinitionByName(TableID.Requirements, "Number").FieldCode);
         Assert.Null(lookup.GetFieldDefinitionByName(TableID.Requirements, "Name"));
-        Assert.Equal(3, lookup.GetFieldDefinition(new CTTCompositeFieldIdentifier(TableID.Requirement, 3, "other name")).FieldID.Id);
+        Assert.Equal(3, lookup.GetFieldDefinition(new CTTCompositeFieldIdentifier(TableID.Requirements, 3, "other name")).FieldID.Id);
         Assert.Equal(5, lookup.GetFieldDefinition(TableID.Links, "LNKNOTE").FieldID.Id);
         Assert.Equal(5, lookup.GetFieldDefinition(new CTTCompositeFieldIdentifier(TableID.Links, 5)).FieldID.Id);
     }

@@ -30,9 +30,9 @@ public class CTTFieldLabelLookupTests
         Assert.Equal("specs", Labels.RequirementDocuments_LP);
         Assert.Equal("Title", Labels.GetLabel("RQSUM"));
         Assert.Equal("RQDSC", Labels.GetLabel("RQDSC"));
-        Assert.Equal("story", Labels.GetLowerCaseSingular(TableID.REQUIREMENT_UP));
-        Assert.Equal("specs", Labels.GetLowerCasePlural(TableID.TABLE_DOCUMENTS));
-        Assert.Equal("link", Labels.GetLowerCaseSingular(TableID.LINK));
+        Assert.Equal("story", Labels.GetLowerCaseSingular(TableID.Requirements));
+        Assert.Equal("specs", Labels.GetLowerCasePlural(TableID.RequirementDocuments));
+        Assert.Equal("link", Labels.GetLowerCaseSingular(TableID.Links));
         Assert.Equal("Links", Labels.GetUpperCasePlural(TableID.Links));
     }
 }

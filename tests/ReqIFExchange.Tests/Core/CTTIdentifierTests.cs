@@ -12,29 +12,29 @@ public class CTTIdentifierTests
     {
         var types = new Dictionary<(string, CTTTypeIdentifier), string>
         {
-            { ("p", new CTTTypeIdentifier(TableID.RequirementTypes, 12, "Functional")), "functional" },
-            { ("p", new CTTTypeIdentifier(TableID.Document, null, "Specification")), "document" }
+            { ("p", new CTTTypeIdentifier(TableID.Subtypes, 12, "Functional")), "functional" },
+            { ("p", new CTTTypeIdentifier(TableID.RequirementDocuments, null, "Specification")), "document" }
         };
-        Assert.Equal("functional", types[("p", new CTTTypeIdentifier((TableID)1937072756, new RecordID(12)))]);
+        Assert.Equal("functional", types[("p", new CTTTypeIdentifier(TableID.Subtypes, new RecordID(12)))]);
         Assert.Equal("document", types[("p", new CTTTypeIdentifier(TableID.RequirementDocuments, TypeConstants.ANY_ITEM))]);
-        Assert.False(types.ContainsKey(("p", new CTTTypeIdentifier(TableID.RequirementTypes, 13))));
+        Assert.False(types.ContainsKey(("p", new CTTTypeIdentifier(TableID.Subtypes, 13))));
 
         var fields = new Dictionary<CTTCompositeFieldIdentifier, int> { { new CTTCompositeFieldIdentifier(TableID.Requirements, -2, "Attachments"), 1 } };
-        Assert.True(fields.ContainsKey(new CTTCompositeFieldIdentifier(TableID.TestTable, -2)));
+        Assert.True(fields.ContainsKey(new CTTCompositeFieldIdentifier(TableID.Requirements, -2)));
         Assert.False(fields.ContainsKey(new CTTCompositeFieldIdentifier(TableID.RequirementDocuments, -2)));
     }
 
     [Fact]
     public void ItemsAreKeyedByItemTableAndRecord()
     {
-        var requirementType = new CTTTypeIdentifier(TableID.RequirementTypes, 12, "Functional");
+        var requirementType = new CTTTypeIdentifier(TableID.Subtypes, 12, "Functional");
         var links = new Dictionary<CTTItemIdentifier, string> { { new CTTItemIdentifier(requirementType, 40), "req 40" } };
 
         Assert.Equal("req 40", links[new CTTItemIdentifier(TableID.Requirements, 40)]);
         Assert.False(links.ContainsKey(new CTTItemIdentifier(TableID.RequirementDocuments, 40)));
         Assert.Equal(requirementType, new CTTItemIdentifier(requirementType, 40).TypeIdentifier);
-        Assert.Equal(new CTTTypeIdentifier(TableID.Links, 0), new CTTItemIdentifier(TableID.LINK, 3).TypeIdentifier);
-        Assert.Equal(TableID.Links, new CTTItemIdentifier(new CTTTypeIdentifier(TableID.LinkDefinitionV2, 2), 3).EntityType);
+        Assert.Equal(new CTTTypeIdentifier(TableID.Links, 0), new CTTItemIdentifier(TableID.Links, 3).TypeIdentifier);
+        Assert.Equal(TableID.Links, new CTTItemIdentifier(new CTTTypeIdentifier(TableID.LinkDefinition, 2), 3).EntityType);
     }
 
     [Fact]

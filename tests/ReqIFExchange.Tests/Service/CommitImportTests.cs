@@ -54,11 +54,11 @@ public class CommitImportTests(ServiceFixture service)
         for (int i = 0; i < 50 && lines.Length < 5; i++, await Task.Delay(100))
             lines = service.ServerLines.Skip(before).Where(x => x.Contains("Create")).ToArray();
         Assert.True(lines.Length == 5, string.Join("\n", lines));
-        Match requirements = Regex.Match(lines[0], @"Requirement: (\d+), (\d+), #2 failed \(The Summary field is required\.\), (\d+)$");
+        Match requirements = Regex.Match(lines[0], @"Requirements: (\d+), (\d+), #2 failed \(The Summary field is required\.\), (\d+)$");
         Assert.True(requirements.Success, lines[0]);
         string[] ids = requirements.Groups.Values.Skip(1).Select(x => x.Value).ToArray();
-        string document = Regex.Match(lines[1], @"REQUIREMENT_DOCUMENT: (\d+)$").Groups[1].Value;
-        Assert.EndsWith($"'pic.png' (79 bytes) on Requirement {ids[1]}", lines[2]);
+        string document = Regex.Match(lines[1], @"RequirementDocuments: (\d+)$").Groups[1].Value;
+        Assert.EndsWith($"'pic.png' (79 bytes) on Requirements {ids[1]}", lines[2]);
         Assert.Matches($@"document {document}: created \d+ \(1 -> {ids[0]}\), \d+ \(1.1 -> {ids[1]}\), \d+ \(2 -> {ids[2]}\)$", lines[3]);
         Assert.Matches($@"links: \d+ \({ids[2]} -> {ids[1]}\)$", lines[4]);
 

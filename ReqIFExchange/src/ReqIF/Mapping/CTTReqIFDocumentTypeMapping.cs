@@ -18,7 +18,7 @@ namespace ReqIFExchange.ReqIF.Mapping
             get => base.ReqIFType as CTTReqIFSpecificationType;
             set => base.ReqIFType = value;
         }
-        public override ITTReqIFFieldMappingLookup FieldMappingLookup { get; } = new CTTReqIFFieldMappingLookup(TableID.REQUIREMENT_DOCUMENT);
+        public override ITTReqIFFieldMappingLookup FieldMappingLookup { get; } = new CTTReqIFFieldMappingLookup(TableID.RequirementDocuments);
 
         protected CTTReqIFDocumentTypeMapping(CTTReqIFSpecificationType reqIFType, CTTTypeIdentifier pelrobexType) : base(reqIFType, pelrobexType, string.Empty)
         {}
@@ -30,7 +30,7 @@ namespace ReqIFExchange.ReqIF.Mapping
         {
             // The record ID is left at its default because all documents share one system type,
             // labelled from the field label lookup.
-            CTTTypeIdentifier id = new(TableID.REQUIREMENT_DOCUMENT, default(RecordID), fieldLabelLookup.RequirementDocuments_UP);
+            CTTTypeIdentifier id = new(TableID.RequirementDocuments, default(RecordID), fieldLabelLookup.RequirementDocuments_UP);
             return new CTTReqIFDocumentTypeMapping(reqIFType, id);
         }
 

@@ -63,6 +63,6 @@ namespace ReqIFExchange.ReqIF.Mapping
         /// <summary>
         /// Link field mappings are looked up in one fixed table, shared by every link type mapping.
         /// </summary>
-        public override ITTReqIFFieldMappingLookup FieldMappingLookup { get; } = new CTTReqIFFieldMappingLookup((TableID)1919510124);
+        public override ITTReqIFFieldMappingLookup FieldMappingLookup { get; } = new CTTReqIFFieldMappingLookup(TableID.ReqIFLinkFields);
     }
 }

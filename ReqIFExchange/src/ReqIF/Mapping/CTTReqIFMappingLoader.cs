@@ -170,7 +170,7 @@ namespace ReqIFExchange.ReqIF.Mapping
                 CTTReqIFDocumentTypeFieldMapping docTypeField = mapping.DocumentTypeField;
                 // The document type field is always looked up in the document table, whatever
                 // table the other document fields use.
-                docTypeField.PELROBEXField = this.dataLookup.FieldLookup.GetFieldDefinition(TableID.FT_DOCUMENT, documentInfo.HALMMapping.documentTypeField);
+                docTypeField.PELROBEXField = this.dataLookup.FieldLookup.GetFieldDefinition(TableID.RequirementDocuments, documentInfo.HALMMapping.documentTypeField);
                 if (docTypeField.PELROBEXField == null)
                 {
                     docTypeField.FieldMappingLog.AddError($"Cannot map the ReqIF document type field to the {Resources.PELROBEXProductName} field '{documentInfo.HALMMapping.documentTypeField}' field because the field does not exist.");

@@ -20,7 +20,7 @@ namespace ReqIFExchange.ReqIF.Mapping
         /// <summary>
         /// Fields for object types are resolved against the version table.
         /// </summary>
-        public override ITTReqIFFieldMappingLookup FieldMappingLookup { get; } = new CTTReqIFFieldMappingLookup(TableID.FT_VERSION);
+        public override ITTReqIFFieldMappingLookup FieldMappingLookup { get; } = new CTTReqIFFieldMappingLookup(TableID.Requirements);
 
         public CTTReqIFRequirementTypeMapping(CTTReqIFSpecObjectType reqIFtype, CTTTypeIdentifier? pelrobexType, string mappingText = null)
             : base(reqIFtype, pelrobexType, mappingText) { }

@@ -23,7 +23,7 @@ public class CTTReqIFMetaDocument : CTTReqIFMetaCoreItem, ITTMetaDocument, ITTRe
 
     public override string ForeignTypeID => specification?.SpecificationType?.ID;
 
-    public override PELROBEXDotNetCore.TableID HALMEntityType => PELROBEXDotNetCore.TableID.TABLE_DOCUMENT;
+    public override PELROBEXDotNetCore.TableID HALMEntityType => PELROBEXDotNetCore.TableID.RequirementDocuments;
 
     public override string ForeignTypeName => "Specification";
 

@@ -67,7 +67,7 @@ public class CTTReqIFMetaDocumentNode : CTTReqIFBaseMetaObject, ITTMetaDocumentN
 
     public PELROBEXDotNetCore.CTTItemIdentifier PELROBEXIdentifier => new PELROBEXDotNetCore.CTTItemIdentifier(HALMEntityType, ALMID);
 
-    public override PELROBEXDotNetCore.TableID HALMEntityType => PELROBEXDotNetCore.TableID.TABLE_DOC_NODE;
+    public override PELROBEXDotNetCore.TableID HALMEntityType => PELROBEXDotNetCore.TableID.nodes;
 
     public ITTMetaDocument ParentMetaDocument { get; private set; }
 

@@ -59,7 +59,7 @@ namespace ReqIFExchange.ReqIF.MetaObjects
 
         public string? ForeignTypeID => specRelation?.GetRelationType()?.ID;
 
-        public override TableID HALMEntityType => TableID.LINK;
+        public override TableID HALMEntityType => TableID.Links;
 
         public override string ForeignTypeName { get => "SpecRelation"; }
 

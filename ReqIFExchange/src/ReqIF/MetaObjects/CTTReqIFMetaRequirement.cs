@@ -30,7 +30,7 @@ namespace ReqIFExchange.ReqIF.MetaObjects
 
         public override string? ForeignTypeID => specObject?.SpecObjectType?.ID;
 
-        public override TableID HALMEntityType => TableID.REQUIREMENT_UP;
+        public override TableID HALMEntityType => TableID.Requirements;
 
         public override CTTItemIdentifier PELROBEXIdentifier
         {

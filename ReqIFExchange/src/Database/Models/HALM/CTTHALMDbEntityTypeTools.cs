@@ -13,43 +13,43 @@ namespace ReqIFExchange.Database.Models.HALM
     public static class CTTHALMDbEntityTypeTools
     {
         /// <summary>
-        /// Type identifiers carry the requirement type under a raw table number rather than a named
-        /// TableID, so the reverse table must use the same number.
+        /// Type identifiers carry the requirement type under the Subtypes table, so the reverse table
+        /// must use the same table.
         /// </summary>
         private static readonly Dictionary<TableID, CTTHALMDbEntityType> TypeIdentifierToDbEntityType = 
             new Dictionary<TableID, CTTHALMDbEntityType>()
             {
-                { TableID.Document, CTTHALMDbEntityType.DocumentType },
-                { (TableID)1937072756, CTTHALMDbEntityType.RequirementType },
-                { TableID.LinkDefinitionV2, CTTHALMDbEntityType.LinkDefinition },
-                { TableID.DocumentNode, CTTHALMDbEntityType.DocumentNode },
-                { TableID.Link, CTTHALMDbEntityType.Link }
+                { TableID.RequirementDocuments, CTTHALMDbEntityType.DocumentType },
+                { TableID.Subtypes, CTTHALMDbEntityType.RequirementType },
+                { TableID.LinkDefinition, CTTHALMDbEntityType.LinkDefinition },
+                { TableID.nodes, CTTHALMDbEntityType.DocumentNode },
+                { TableID.Links, CTTHALMDbEntityType.Link }
             };
 
         /// <summary>
         /// Both the link definition table and the link field table map to LinkField, so this lookup
-        /// is not one-to-one and the reverse map returns only TableID.LinkField.
+        /// is not one-to-one and the reverse map returns only TableID.ReqIFLinkFields.
         /// </summary>
         private static readonly Dictionary<TableID, CTTHALMDbEntityType> FieldIdentifierToDbEntityType =
             new Dictionary<TableID, CTTHALMDbEntityType>()
             {
-                { TableID.Document, CTTHALMDbEntityType.DocumentField },
-                { TableID.Requirement, CTTHALMDbEntityType.RequirementField },
-                { TableID.LinkDefinitionV2, CTTHALMDbEntityType.LinkField },
-                { TableID.LinkField, CTTHALMDbEntityType.LinkField }
+                { TableID.RequirementDocuments, CTTHALMDbEntityType.DocumentField },
+                { TableID.Requirements, CTTHALMDbEntityType.RequirementField },
+                { TableID.LinkDefinition, CTTHALMDbEntityType.LinkField },
+                { TableID.ReqIFLinkFields, CTTHALMDbEntityType.LinkField }
             };
 
         /// <summary>
         /// A link is recognised here by the link definition table, while the reverse map gives
-        /// TableID.Link, so a round trip does not return the starting table.
+        /// TableID.Links, so a round trip does not return the starting table.
         /// </summary>
         private static readonly Dictionary<TableID, CTTHALMDbEntityType> ItemIdentifierToDbEntityType =
             new Dictionary<TableID, CTTHALMDbEntityType>()
             {
-                { TableID.Document, CTTHALMDbEntityType.Document },
-                { TableID.Requirement, CTTHALMDbEntityType.Requirement },
-                { TableID.LinkDefinitionV2, CTTHALMDbEntityType.Link },
-                { TableID.DocumentNode, CTTHALMDbEntityType.DocumentNode }
+                { TableID.RequirementDocuments, CTTHALMDbEntityType.Document },
+                { TableID.Requirements, CTTHALMDbEntityType.Requirement },
+                { TableID.LinkDefinition, CTTHALMDbEntityType.Link },
+                { TableID.nodes, CTTHALMDbEntityType.DocumentNode }
             };
 
         /// <summary>
@@ -59,21 +59,21 @@ namespace ReqIFExchange.Database.Models.HALM
         private static readonly Dictionary<CTTHALMDbEntityType, TableID> HALMDbEntityTypeToTableID =
             new Dictionary<CTTHALMDbEntityType, TableID>()
             {
-                { CTTHALMDbEntityType.DocumentType, TableID.Document },
-                { CTTHALMDbEntityType.DocumentField, TableID.Document },
-                { CTTHALMDbEntityType.Document, TableID.Document },
+                { CTTHALMDbEntityType.DocumentType, TableID.RequirementDocuments },
+                { CTTHALMDbEntityType.DocumentField, TableID.RequirementDocuments },
+                { CTTHALMDbEntityType.Document, TableID.RequirementDocuments },
 
-                { CTTHALMDbEntityType.DocumentNode, TableID.DocumentNode },
+                { CTTHALMDbEntityType.DocumentNode, TableID.nodes },
 
-                { CTTHALMDbEntityType.RequirementType, (TableID)1937072756 },
-                { CTTHALMDbEntityType.RequirementField, TableID.Requirement },
-                { CTTHALMDbEntityType.Requirement, TableID.Requirement },
+                { CTTHALMDbEntityType.RequirementType, TableID.Subtypes },
+                { CTTHALMDbEntityType.RequirementField, TableID.Requirements },
+                { CTTHALMDbEntityType.Requirement, TableID.Requirements },
 
-                { CTTHALMDbEntityType.LinkDefinition, TableID.LinkDefinitionV2 },
-                { CTTHALMDbEntityType.LinkField, TableID.LinkField },
-                { CTTHALMDbEntityType.Link, TableID.Link },
+                { CTTHALMDbEntityType.LinkDefinition, TableID.LinkDefinition },
+                { CTTHALMDbEntityType.LinkField, TableID.ReqIFLinkFields },
+                { CTTHALMDbEntityType.Link, TableID.Links },
 
-                { CTTHALMDbEntityType.InvalidType, (TableID)0 }
+                { CTTHALMDbEntityType.InvalidType, TableID.INVALID_TABLE_ID }
             };
 
         /// <summary>

@@ -43,7 +43,7 @@ public class CTTReqIFValidationReportModelGenerator : CTTReqIFImportBaseModelGen
                mapping => mapping.TypeMappingLog.Messages.Count > 0)
             .Select(
                mapping => new CTTReqIFValidationReportInvalidMappedTypeModel(
-                  mapping, TableID.TABLE_DOCUMENTS, ImportData.ExistingDataLookup.FieldLabelLookup))
+                  mapping, TableID.RequirementDocuments, ImportData.ExistingDataLookup.FieldLabelLookup))
             .OrderBy(
                model => model.ReqIFType, StandardComparer));
 
@@ -53,7 +53,7 @@ public class CTTReqIFValidationReportModelGenerator : CTTReqIFImportBaseModelGen
                mapping => mapping.TypeMappingLog.Messages.Count > 0)
             .Select(
                mapping => new CTTReqIFValidationReportInvalidMappedTypeModel(
-                  mapping, TableID.TABLE_REQUIREMENTS, ImportData.ExistingDataLookup.FieldLabelLookup))
+                  mapping, TableID.Requirements, ImportData.ExistingDataLookup.FieldLabelLookup))
             .OrderBy(
                model => model.ReqIFType, StandardComparer));
 
@@ -112,7 +112,7 @@ public class CTTReqIFValidationReportModelGenerator : CTTReqIFImportBaseModelGen
                mapping => !mapping.IsMappedToPELROBEX() && (mapping.TypeMappingLog.Messages.Count == 0))
             .Select(
                mapping => new CTTReqIFValidationReportUnmappedTypeModel(
-                  mapping, TableID.TABLE_REQUIREMENTS, ImportData.ExistingDataLookup.FieldLabelLookup))
+                  mapping, TableID.Requirements, ImportData.ExistingDataLookup.FieldLabelLookup))
             .OrderBy(
                model => model.ReqIFType, StandardComparer));
 

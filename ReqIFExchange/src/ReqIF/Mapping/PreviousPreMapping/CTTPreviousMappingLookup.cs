@@ -146,7 +146,7 @@ namespace ReqIFExchange.ReqIF.Mapping.PreviousPreMapping
                 // pointed a SpecObjectType at any other entity is logged as an error and ignored.
                 switch (mappingTypeIdentifier.EntityType)
                 {
-                    case TableID.RequirementTypes:
+                    case TableID.Subtypes:
                         // The stored identifier is resolved against the live project, so a type
                         // deleted since the earlier import produces a warning and a null result
                         // instead of a dangling identifier.
@@ -189,7 +189,7 @@ namespace ReqIFExchange.ReqIF.Mapping.PreviousPreMapping
                 // type is logged and yields null.
                 switch (mappingTypeIdentifier.EntityType)
                 {
-                    case TableID.LinkDefinitions:
+                    case TableID.LinkDefinition:
                         // Resolved by SubtypeID alone against the live project's link definitions.
                         var requirementType = serverData.LinkDefinitionLookup.GetLinkDefinition(mappingTypeIdentifier.SubtypeID);
                         if (requirementType != null)
