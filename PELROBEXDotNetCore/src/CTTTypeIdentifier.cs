@@ -22,8 +22,6 @@ public sealed class CTTTypeIdentifier : IEquatable<CTTTypeIdentifier>
 
     public RecordID SubtypeID { get; }
 
-    public RecordID Id => SubtypeID;
-
     public string TypeDisplayName { get; }
 
     public bool Equals(CTTTypeIdentifier other) => other is not null && other.EntityType == EntityType && other.SubtypeID == SubtypeID;

@@ -8,16 +8,14 @@ namespace PELROBEXDotNetCore.Links;
 public class CTTPeerLinkDefinition
 {
     /// <summary>
-    /// The kinds of item a link definition can link. RequirementRevisions names the same bit as
-    /// Requirements.
+    /// The kinds of item a link definition can link.
     /// </summary>
     [Flags]
     public enum LinkableTypes
     {
         None = 0,
         Requirements = 1,
-        RequirementDocuments = 2,
-        RequirementRevisions = Requirements
+        RequirementDocuments = 2
     }
 
     private readonly LinkableTypes types;

@@ -516,10 +516,6 @@ public enum CTTCommandSecurity
     ConfigureTaskBoards = 394,
 
     ReqIFImport = 395,
-    /// <summary>
-    /// The name the requirement-type checks use for ReqIFImport.
-    /// </summary>
-    RmImportAndImpact = ReqIFImport,
     EditLockedTestRuns = 396,
     EditLockedDefects = 397,
     EditLockedTestCases = 398,

@@ -87,7 +87,7 @@ namespace ReqIFExchange.Database
         {
             // Matches on the same three columns as the unique index on HALMTypes, so at most one
             // row can be found for a project, subtype and entity type.
-            var result = await HALMTypes.Where(x => projectUUID == x.HALMProjectId && (uint)typeIdentifier.Id == x.SubTypeId && CTTHALMDbEntityTypeTools.GetDbEntityType(typeIdentifier) == x.EntityDbType).FirstOrDefaultAsync();
+            var result = await HALMTypes.Where(x => projectUUID == x.HALMProjectId && (uint)typeIdentifier.SubtypeID == x.SubTypeId && CTTHALMDbEntityTypeTools.GetDbEntityType(typeIdentifier) == x.EntityDbType).FirstOrDefaultAsync();
 
             if (result == null)
             {

@@ -25,10 +25,10 @@ public class CTTSecurityTests
         security.AddSecurityOptions(Options(CTTCommandSecurity.ViewRequirements), 7u);
         security.AddSecurityOptions(Options(CTTCommandSecurity.ReqIFImport, CTTCommandSecurity.AddRequirements), 8u);
 
-        Assert.True(security.CanUserDo(CTTCommandSecurity.RmImportAndImpact));
-        Assert.False(security.CanUserDo(CTTCommandSecurity.RmImportAndImpact, 7u));
-        Assert.True(security.CanUserDo(CTTCommandSecurity.RmImportAndImpact, 8u));
-        Assert.True(security.CanUserDo(CTTCommandSecurity.RmImportAndImpact, 9u));
+        Assert.True(security.CanUserDo(CTTCommandSecurity.ReqIFImport));
+        Assert.False(security.CanUserDo(CTTCommandSecurity.ReqIFImport, 7u));
+        Assert.True(security.CanUserDo(CTTCommandSecurity.ReqIFImport, 8u));
+        Assert.True(security.CanUserDo(CTTCommandSecurity.ReqIFImport, 9u));
         Assert.False(security.CanUserDo(CTTCommandSecurity.AddRequirements, 8u));
         Assert.True(security.CanUserDo(CTTCommandSecurity.NoRestriction, 7u));
     }

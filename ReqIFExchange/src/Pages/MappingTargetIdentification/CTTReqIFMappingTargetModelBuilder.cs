@@ -229,7 +229,7 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
             foreach (CTTRequirementType targetRequirementType in this.requirementTypes.GetRequirementTypes())
             {
                 // Only requirement types the user may import into become targets.
-                if (this.securityLookup.CanUserDo(CTTCommandSecurity.RmImportAndImpact, targetRequirementType.Identifier.SubtypeID))
+                if (this.securityLookup.CanUserDo(CTTCommandSecurity.ReqIFImport, targetRequirementType.Identifier.SubtypeID))
                 {
                     targetTypeList.Add(new CTTTargetType(targetRequirementType));
                 }

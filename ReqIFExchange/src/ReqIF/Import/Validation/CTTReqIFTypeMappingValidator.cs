@@ -85,9 +85,9 @@ namespace ReqIFExchange.ReqIF.Import.Validation
         {
             if (linkMapping?.PELROBEXType != null)
             {
-                // The link definition must accept requirement revisions, because ReqIF relations
+                // The link definition must accept requirements, because ReqIF relations
                 // join spec objects imported as requirements.
-                if (!linkMapping.PELROBEXType.SupportsType(CTTPeerLinkDefinition.LinkableTypes.RequirementRevisions))
+                if (!linkMapping.PELROBEXType.SupportsType(CTTPeerLinkDefinition.LinkableTypes.Requirements))
                 {
                     linkMapping.TypeMappingLog.AddError("ReqIF '" + linkMapping.ReqIFType.LongName + "' relation was mapped to a " +
                         PELROBEXDotNetCore.Resources.PELROBEXProductName + " link definition that does not support " + fieldLabelLookup.Requirements_LP +
