@@ -3,7 +3,6 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using ReqIFExchange.Properties;
 using System;
-using static PELROBEXNetworkDotNet.CTTALMCommHandler;
 
 namespace ReqIFExchange.RPC {
 	/// <summary>
