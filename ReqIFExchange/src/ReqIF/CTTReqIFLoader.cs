@@ -224,8 +224,7 @@ namespace ReqIFExchange.ReqIF
         {
             // Virtual so a derived loader can supply a different ITTReqIFFile, for example one
             // that reads from memory.
-            CTTReqIFFile reqIFFile = new(filePath);
-            return reqIFFile;
+            return new CTTReqIFFile(filePath);
         }
     }
 }
