@@ -46,10 +46,10 @@ namespace ReqIFExchange.ReqIF.Mapping
 
             foreach (var mapping in FieldMappingLookup.FieldMappings)
             {
-                var asCastedData = mapping.GetSerializationData() as CTTAttributeDefinition;
+                var attributeDefinition = mapping.GetSerializationData() as CTTAttributeDefinition;
                 // Every field mapping must serialize to CTTAttributeDefinition. Any other result
                 // aborts serialization.
-                serializationData.fieldTypes.Add(asCastedData ?? throw new InvalidCastException("Field type mapping must be a YAML.CTTAttributeDefinition type object."));
+                serializationData.fieldTypes.Add(attributeDefinition ?? throw new InvalidCastException("Field type mapping must be a YAML.CTTAttributeDefinition type object."));
             }
             return serializationData;
         }

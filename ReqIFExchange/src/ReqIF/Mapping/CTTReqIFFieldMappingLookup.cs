@@ -32,7 +32,7 @@ namespace ReqIFExchange.ReqIF.Mapping
             AddToPELROBEXFieldIndex(fieldMapping);
             // The handler keeps the system-field index in step when a mapping's PELROBEXField is
             // changed later.
-            fieldMapping.PropertyChanged += PropertyChangedEventHandler;
+            fieldMapping.PropertyChanged += OnFieldMappingPropertyChanged;
         }
 
         public CTTReqIFFieldMapping? GetMappingForPELROBEXField(CTTFieldDefinition fieldDefinition)
@@ -105,7 +105,7 @@ namespace ReqIFExchange.ReqIF.Mapping
             }
         }
 
-        private void PropertyChangedEventHandler(object? sender, PropertyChangedEventArgs e)
+        private void OnFieldMappingPropertyChanged(object? sender, PropertyChangedEventArgs e)
         {
             if (sender is CTTReqIFFieldMapping sendingMapping)
             {

@@ -31,14 +31,14 @@ namespace ReqIFExchange.ReqIF.Mapping
         /// </summary>
         public CTTReqIFImportLog ImportLog { get; } = new CTTReqIFImportLog();
 
-        private readonly CTTReqIFIndex reqIFData;
+        private readonly CTTReqIFIndex reqIFIndex;
         private readonly CTTServerDataLookup dataLookup;
 
         public CTTReqIFMappingLoader(ITTReqIFDataSource reqIFData, CTTServerDataLookup existingDataLookup)
         {
             // The index is built once here, so every lookup during a load sees the exchange data
             // as it was at construction.
-            this.reqIFData = new CTTReqIFIndex(reqIFData);
+            this.reqIFIndex = new CTTReqIFIndex(reqIFData);
             this.dataLookup = existingDataLookup;
         }
 
@@ -110,7 +110,7 @@ namespace ReqIFExchange.ReqIF.Mapping
                 foreach (CTTSpecObjectType specObjectTypeYAML in specObjectTypesYAML)
                 {
                     cancellationToken.ThrowIfCancellationRequested();
-                    CTTReqIFSpecObjectType? reqIFType = this.reqIFData.FindSpecObjectType(specObjectTypeYAML.reqifID);
+                    CTTReqIFSpecObjectType? reqIFType = this.reqIFIndex.FindSpecObjectType(specObjectTypeYAML.reqifID);
                     if (reqIFType != null)
                     {
                         // An empty item type leaves the type unmapped, with no error logged.
@@ -153,7 +153,7 @@ namespace ReqIFExchange.ReqIF.Mapping
         {
             // A missing list of specification types becomes an empty one, so the enumeration below
             // is still built.
-            IReadOnlyList<CTTReqIFSpecificationType> specificationTypes = this.reqIFData.ReqIFDataSource.SpecificationTypes ?? new List<CTTReqIFSpecificationType>();
+            IReadOnlyList<CTTReqIFSpecificationType> specificationTypes = this.reqIFIndex.ReqIFDataSource.SpecificationTypes ?? new List<CTTReqIFSpecificationType>();
             // The enumeration values for the document type field are the specification types
             // themselves, so menu items map one to one onto document types.
             CTTReqIFAttributeDefinitionSpecTypeEnum allSpecificationTypeEnum = new CTTReqIFAttributeDefinitionSpecTypeEnum(specificationTypes);
@@ -191,7 +191,7 @@ namespace ReqIFExchange.ReqIF.Mapping
                 foreach (CTTSpecificationType docSpecTypeYAML in documentInfo.documentTypes)
                 {
                     cancellationToken.ThrowIfCancellationRequested();
-                    CTTReqIFSpecificationType? reqIFType = this.reqIFData.FindSpecificationType(docSpecTypeYAML.reqifID);
+                    CTTReqIFSpecificationType? reqIFType = this.reqIFIndex.FindSpecificationType(docSpecTypeYAML.reqifID);
                     if (reqIFType != null)
                     {
                         CTTReqIFDocumentTypeMapping docTypeMapping = CTTReqIFDocumentTypeMapping.CreateDocumentTypeMapping(reqIFType, this.dataLookup.FieldLabelLookup);
@@ -226,7 +226,7 @@ namespace ReqIFExchange.ReqIF.Mapping
                 foreach (CTTSpecRelationType specRelationTypeYAML in relationTypesYAML)
                 {
                     cancellationToken.ThrowIfCancellationRequested();
-                    CTTReqIFSpecRelationType? reqIFType = this.reqIFData.FindRelationType(specRelationTypeYAML.reqifID);
+                    CTTReqIFSpecRelationType? reqIFType = this.reqIFIndex.FindRelationType(specRelationTypeYAML.reqifID);
                     if (reqIFType != null)
                     {
                         string pelrobexLinkDef = specRelationTypeYAML.HALMMapping?.linkDefinition ?? "";
@@ -269,7 +269,7 @@ namespace ReqIFExchange.ReqIF.Mapping
             {
                 foreach (CTTAttributeDefinition attributeYAML in attributesYAML)
                 {
-                    CTTReqIFAttributeDefinition? reqIFAttribute = this.reqIFData.FindAttribute(parentType.ID, attributeYAML.reqifID);
+                    CTTReqIFAttributeDefinition? reqIFAttribute = this.reqIFIndex.FindAttribute(parentType.ID, attributeYAML.reqifID);
                     if (reqIFAttribute != null)
                     {
                         string? fieldYAML = attributeYAML.HALMMapping?.fieldCode;
@@ -329,7 +329,7 @@ namespace ReqIFExchange.ReqIF.Mapping
         /// </summary>
         private List<CTTReqIFEnumValueMapping> LoadEnumFieldMapping(CTTReqIFAttributeDefinitionEnumeration enumAttribute, CTTReqIFEnumFieldMapping enumFieldMapping, ITTAttributeDefinition enumAttributeYAML)
         {
-            List<CTTReqIFEnumValueMapping> mapping = new List<CTTReqIFEnumValueMapping>();
+            List<CTTReqIFEnumValueMapping> valueMappings = new List<CTTReqIFEnumValueMapping>();
             if (enumAttributeYAML.menuItemMapping != null)
             {
                 foreach (CTTAttributeDefinitionEnumValue enumValueYAML in enumAttributeYAML.menuItemMapping)
@@ -344,11 +344,11 @@ namespace ReqIFExchange.ReqIF.Mapping
                         // The menu item name is copied as written and is not checked against the
                         // lifecycle tool here.
                         CTTReqIFEnumValueMapping enumValueMapping = new CTTReqIFEnumValueMapping(enumValue, enumValueYAML.HALMMapping?.menuItemName);
-                        mapping.Add(enumValueMapping);
+                        valueMappings.Add(enumValueMapping);
                     }
                 }
             }
-            return mapping;
+            return valueMappings;
         }
 
         private void RecordLoadingWarning(string message, MessageSource source, MessageResolution resolution)

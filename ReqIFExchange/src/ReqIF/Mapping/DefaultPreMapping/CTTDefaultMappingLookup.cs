@@ -244,10 +244,10 @@ namespace ReqIFExchange.ReqIF.Mapping.DefaultPreMapping
             index.Clear();
             foreach (var defaultMappingField in defaultMappingFields)
             {
-                var specificationFieldMapping = GetMappingLookupField(entityType, defaultMappingField);
-                if (specificationFieldMapping != null)
+                var fieldMapping = GetMappingLookupField(entityType, defaultMappingField);
+                if (fieldMapping != null)
                 {
-                    index.Add(defaultMappingField.ReqIFName, specificationFieldMapping);
+                    index.Add(defaultMappingField.ReqIFName, fieldMapping);
                 }
             }
         }
@@ -260,8 +260,8 @@ namespace ReqIFExchange.ReqIF.Mapping.DefaultPreMapping
             CTTDefaultMappingLookupField result = null;
             // Matched by field code or name within the given entity table, so the same code can
             // resolve to different fields for documents, requirements and links.
-            var requirementField = serverDataLookup.FieldLookup.GetFieldDefinitionByCodeOrName(entityType, defaultMappingField.HALMType.FieldCode);
-            if (requirementField == null)
+            var fieldDefinition = serverDataLookup.FieldLookup.GetFieldDefinitionByCodeOrName(entityType, defaultMappingField.HALMType.FieldCode);
+            if (fieldDefinition == null)
             {
                 Logger.Warning($"Cannot generate a default mapping from ReqIF '{defaultMappingField.ReqIFName}' AttributeDefinition " +
                                $"to {Resources.PELROBEXProductName} '{defaultMappingField.HALMType.FieldCode}'  {serverDataLookup.FieldLabelLookup.GetLowerCaseSingular(entityType)} field definition because a " +
@@ -271,7 +271,7 @@ namespace ReqIFExchange.ReqIF.Mapping.DefaultPreMapping
             {
                 // The priority from the file is kept so callers can choose among several fields
                 // matched to one attribute.
-                result = new CTTDefaultMappingLookupField(requirementField, defaultMappingField.Priority);
+                result = new CTTDefaultMappingLookupField(fieldDefinition, defaultMappingField.Priority);
             }
             return result;
         }

@@ -191,10 +191,10 @@ namespace ReqIFExchange.ReqIF.Mapping.PreviousPreMapping
                 {
                     case TableID.LinkDefinitions:
                         // Resolved by SubtypeID alone against the live project's link definitions.
-                        var requirementType = serverData.LinkDefinitionLookup.GetLinkDefinition(mappingTypeIdentifier.SubtypeID);
-                        if (requirementType != null)
+                        var linkDefinition = serverData.LinkDefinitionLookup.GetLinkDefinition(mappingTypeIdentifier.SubtypeID);
+                        if (linkDefinition != null)
                         {
-                            pelrobexTypeIdentifier = requirementType.Identifier;
+                            pelrobexTypeIdentifier = linkDefinition.Identifier;
                         }
                         else
                         {
