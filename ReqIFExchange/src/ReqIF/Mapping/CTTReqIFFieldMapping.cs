@@ -105,7 +105,7 @@ namespace ReqIFExchange.ReqIF.Mapping
         /// </summary>
         public bool IsMappedToValidFieldDefinition()
         {
-            return this.IsMappedToFieldDefinition() && (int)this.FieldMappingLog.GetHighestSeverity() <= 1;
+            return this.IsMappedToFieldDefinition() && this.FieldMappingLog.GetHighestSeverity() <= CTTReqIFLogMessage.CTTLogLevel.Warning;
         }
 
         public bool IsMappedToFieldDefinition()
