@@ -56,13 +56,11 @@ namespace ReqIFExchange.ReqIF.Mapping
 
         public CTTAttributeDefinitionEnumValue GetMenuItemSerializationData()
         {
-            CTTAttributeDefinitionEnumValue serializationData = new()
+            return new CTTAttributeDefinitionEnumValue()
             {
                 reqifName = ReqIFType!.Identifier.DisplayText,
                 reqifID = ReqIFType.ID
             };
-
-            return serializationData;
         }
     }
 }
