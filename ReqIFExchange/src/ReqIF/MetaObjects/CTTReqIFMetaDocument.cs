@@ -76,10 +76,10 @@ public class CTTReqIFMetaDocument : CTTReqIFMetaCoreItem, ITTMetaDocument, ITTRe
     /// </summary>
     public void SetReqIFObject(CTTReqIFObject value)
     {
-        if (value is CTTReqIFSpecification value2)
+        if (value is CTTReqIFSpecification validSpecification)
         {
             CoreItem = null;
-            specification = value2;
+            specification = validSpecification;
             // With no valid PELROBEX type mapping, FieldValues keep their previous contents and no
             // field values are created.
             if (typeMapping != null && typeMapping.IsMappedToValidPELROBEX())

@@ -175,7 +175,7 @@ public class CTTReqIFMetaDocumentNode : CTTReqIFBaseMetaObject, ITTMetaDocumentN
     /// </summary>
     public void SetReqIFObject(CTTReqIFObject value)
     {
-        if (value is CTTReqIFSpecHierarchy value2)
+        if (value is CTTReqIFSpecHierarchy validSpecHierarchy)
         {
             // Both are cleared first, so a hierarchy that fails pre-import validation leaves the
             // object empty and Children unset.
@@ -184,9 +184,9 @@ public class CTTReqIFMetaDocumentNode : CTTReqIFBaseMetaObject, ITTMetaDocumentN
             
             validationManager.SetupForPreImportValidation();
 
-            if( validationManager.RunValidators(value2) )
+            if( validationManager.RunValidators(validSpecHierarchy) )
             {
-                this.specHierarchy = value2;
+                this.specHierarchy = validSpecHierarchy;
                                 
                 this.BuildChildMetaDocumentNodes();
             }
