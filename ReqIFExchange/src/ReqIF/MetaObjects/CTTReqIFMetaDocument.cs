@@ -49,15 +49,12 @@ public class CTTReqIFMetaDocument : CTTReqIFMetaCoreItem, ITTMetaDocument, ITTRe
 
     public CTTReqIFObject? GetReqIFObject()
     {
-        CTTReqIFObject? reqIFObject = null;;
         if (specification == null)
         {
             _ = CoreItem;
         }
 
-        reqIFObject = specification;
-
-        return reqIFObject;
+        return specification;
     }
 
     /// <summary>
@@ -104,8 +101,7 @@ public class CTTReqIFMetaDocument : CTTReqIFMetaCoreItem, ITTMetaDocument, ITTRe
         }
         else
         {
-            string exMessage = "Expected parameter to be a CTTReqIFSpecification.";
-            throw new ArgumentException( exMessage, "value" );
+            throw new ArgumentException( "Expected parameter to be a CTTReqIFSpecification.", "value" );
         }
     }
 

@@ -149,16 +149,12 @@ public class CTTReqIFMetaDocumentNode : CTTReqIFBaseMetaObject, ITTMetaDocumentN
 
     public CTTReqIFObject? GetReqIFObject()
     {
-        CTTReqIFObject? reqIFObject = null;
-
         if (specHierarchy == null)
         {
             _ = node;
         }
 
-        reqIFObject = specHierarchy;
-
-        return reqIFObject;
+        return specHierarchy;
     }
 
     /// <summary>
@@ -193,8 +189,7 @@ public class CTTReqIFMetaDocumentNode : CTTReqIFBaseMetaObject, ITTMetaDocumentN
         }
         else
         {
-            string exMessage = $"Expected parameter to be a CTTReqIFSpecHierarch not {value.GetType()}";
-            throw new ArgumentException( exMessage, nameof(value) );
+            throw new ArgumentException( $"Expected parameter to be a CTTReqIFSpecHierarch not {value.GetType()}", nameof(value) );
         }
     }
 

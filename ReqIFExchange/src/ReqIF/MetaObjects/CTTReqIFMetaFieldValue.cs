@@ -181,8 +181,7 @@ public class CTTReqIFMetaFieldValue : CTTReqIFBaseMetaObject, ITTReqIFMetaFieldV
         // write the value to the wrong field.
         if( fieldMapping.ReqIFAttribute.ID != attributeValue.AttributeDefinition.Identifier)
         {
-            string message = $"The provided fieldMapping's AttributeDefinition does not match the provided AttributeValue's AttributeDefinition";
-            throw new ArgumentException(message, nameof(fieldMapping));
+            throw new ArgumentException($"The provided fieldMapping's AttributeDefinition does not match the provided AttributeValue's AttributeDefinition", nameof(fieldMapping));
         }
     }
 

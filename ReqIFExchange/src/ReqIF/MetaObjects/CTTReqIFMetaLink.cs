@@ -171,8 +171,7 @@ namespace ReqIFExchange.ReqIF.MetaObjects
                 ValidateAndSetReferencedParentAndChild();
             } else
             {
-                string message = $"Expected parameter to be a CTTReqIFSpecRelation not {value.GetType()}";
-                throw new ArgumentException(message, nameof(value));
+                throw new ArgumentException($"Expected parameter to be a CTTReqIFSpecRelation not {value.GetType()}", nameof(value));
             }
         }
 
