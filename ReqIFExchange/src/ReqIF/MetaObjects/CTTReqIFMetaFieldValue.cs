@@ -230,7 +230,7 @@ public class CTTReqIFMetaFieldValue : CTTReqIFBaseMetaObject, ITTReqIFMetaFieldV
             {
                 // A mapping that is not an enum mapping reaches the converter as null.
                 converter = new CTTReqIFAttributeValueEnumerationToFieldConverter(
-                    attributeValueEnumeration as AttributeValueEnumeration,
+                    attributeValueEnumeration,
                     fieldMapping as CTTReqIFEnumFieldMapping,
                     ImportData);
             }
