@@ -5,6 +5,7 @@ using BelveNor.JsonTypes;
 using BelveNor.JsonTypes.RPC.Base;
 using BelveNor.JsonTypes.RPC.Fields;
 using BelveNor.JsonTypes.RPC.Links;
+using ReqIFExchange.Fields;
 using ReqIFExchange.MetaObjects;
 using ReqIFExchange.ReqIF.Import;
 using ReqIFExchange.ReqIF.Mapping;
@@ -262,7 +263,7 @@ namespace ReqIFExchange.ReqIF.MetaObjects
 
                 // A string field with id -1 carries the link comment rather than a real system
                 // field.
-                if(field is StringField sField && sField.id == -1)
+                if(field is StringField sField && sField.id == CTTReqIFSpecialFieldDefinitionFactory.LinkCommentFieldID)
                 {
                     linkReference.comment = sField.@string;
                 }
