@@ -29,15 +29,14 @@ namespace ReqIFExchange.ReqIF.Types
 
         public override bool CanMapToPELROBEXFieldType(CTTFieldDefinition pelrobexFieldDefinition)
         {
-            // Dates map only to date fields or to single-line strings; the nested visitor name is
-            // reused from the boolean class.
-            BooleanValidMappingVisitor visitor = new();
+            // Dates map only to date fields or to single-line strings.
+            DateValidMappingVisitor visitor = new();
             return pelrobexFieldDefinition.Accept(visitor);
         }
 
-        private class BooleanValidMappingVisitor : CTTFieldDefinitionVisitor<bool>
+        private class DateValidMappingVisitor : CTTFieldDefinitionVisitor<bool>
         {
-            public BooleanValidMappingVisitor()
+            public DateValidMappingVisitor()
             {
                 this.DefaultReturn = false;
             }

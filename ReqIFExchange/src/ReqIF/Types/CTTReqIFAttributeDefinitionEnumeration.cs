@@ -60,17 +60,17 @@ namespace ReqIFExchange.ReqIF.Types
 
         public List<CTTReqIFEnumValueMapping> CreateDefaultValueMappings(ITTPreMappingField preMappingFieldInfo)
         {
-            List<CTTReqIFEnumValueMapping> mapping = new();
+            List<CTTReqIFEnumValueMapping> valueMappings = new();
 
             foreach (CTTReqIFDataTypeDefinitionEnumerationValue enumValue in this.dataTypeDefinition.Values)
             {
                 // A missing pre-mapping or an unmatched value gives an empty menu item name, so
                 // every enum value still gets one entry.
                 string mappedValue = preMappingFieldInfo?.GetMappedMenuItem(enumValue)?.HALMMenuItemName ?? string.Empty;
-                mapping.Add(new CTTReqIFEnumValueMapping(enumValue, mappedValue));
+                valueMappings.Add(new CTTReqIFEnumValueMapping(enumValue, mappedValue));
             }
 
-            return mapping;
+            return valueMappings;
         }
 
         protected override CTTAttributeDefinition CreateYAMLAttributeType()

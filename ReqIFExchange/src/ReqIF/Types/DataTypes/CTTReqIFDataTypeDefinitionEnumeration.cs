@@ -37,9 +37,9 @@ namespace ReqIFExchange.ReqIF.Types.DataTypes
 
 		private void CreateEnumValues()
 		{
-			foreach (var ReqIFEnumValue in enumDefinition.SpecifiedValues)
+			foreach (var reqIFEnumValue in enumDefinition.SpecifiedValues)
 			{
-				var enumValue = new CTTReqIFDataTypeDefinitionEnumerationValue(ReqIFEnumValue);
+				var enumValue = new CTTReqIFDataTypeDefinitionEnumerationValue(reqIFEnumValue);
 				enumValues.Add(enumValue.ID, enumValue);
 			}
 		}
