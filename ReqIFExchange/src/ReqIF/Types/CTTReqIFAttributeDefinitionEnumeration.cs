@@ -76,11 +76,10 @@ namespace ReqIFExchange.ReqIF.Types
         protected override CTTAttributeDefinition CreateYAMLAttributeType()
         {
             // The menu item list starts empty, ready for the value mappings to be filled in later.
-            CTTAttributeDefinition yamlAttributeType = new()
+            return new CTTAttributeDefinition()
             {
                 menuItemMapping = new List<CTTAttributeDefinitionEnumValue>()
             };
-            return yamlAttributeType;
         }
 
         private class EnumerationValidMappingVisitor : CTTFieldDefinitionVisitor<bool>

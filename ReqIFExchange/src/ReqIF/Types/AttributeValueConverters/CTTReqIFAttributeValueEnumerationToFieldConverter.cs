@@ -103,8 +103,7 @@ public class CTTReqIFAttributeValueEnumerationToFieldConverter : CTTReqIFSpecial
 		var values = string.Join(",", attributeValue.Values.Select(x => x.ToIdentifier().DisplayText));
 		values = CTTReqIFSingleLineStringValidator.CheckAndTruncateValue(attributeValue.AttributeDefinition.ToIdentifier(), stringField, values, importData.ValidationLog);
 
-		var retVal = new StringField {id = stringField.FieldID.Id, @string = values};
-		return retVal;
+		return new StringField {id = stringField.FieldID.Id, @string = values};
 	}
 
 	#endregion

@@ -32,8 +32,7 @@ public class CTTReqIFAttributeValueRealToFieldConverter : CTTReqIFSpecialFieldDe
 		var value = attributeValue.TheValue.ToString();
 		value = CTTReqIFSingleLineStringValidator.CheckAndTruncateValue(attributeValue.AttributeDefinition.ToIdentifier(), stringField, value, importLog);
 
-		var retVal = new StringField {id = stringField.FieldID.Id, @string = value};
-		return retVal;
+		return new StringField {id = stringField.FieldID.Id, @string = value};
 	}
 
 	public override Field? Visit(CTTFieldDefinitionReal realField)

@@ -47,13 +47,11 @@ public class CTTReqIFAttributeValueStringToFieldConverter : CTTReqIFSpecialField
 		}
 
 		// Stored unformatted so the plain text is not read as markup.
-		var retVal = new FormattedStringField()
+		return new FormattedStringField()
 		{
 			id = stringField.FieldID.Id,
 			formattedString = new FormattedStringValue() {isFormatted = false, text = value}
 		};
-
-		return retVal;
 	}
 
 	public override Field Visit(CTTFieldDefinitionSingleLineString stringField)
@@ -61,8 +59,7 @@ public class CTTReqIFAttributeValueStringToFieldConverter : CTTReqIFSpecialField
 		var value = attributeValue.TheValue;
 		value = CTTReqIFSingleLineStringValidator.CheckAndTruncateValue(attributeValue.AttributeDefinition.ToIdentifier(), stringField, value, importLog);
 
-		var retVal = new StringField {id = stringField.FieldID.Id, @string = value};
-		return retVal;
+		return new StringField {id = stringField.FieldID.Id, @string = value};
 	}
 
 	#endregion
