@@ -49,15 +49,12 @@ public class CTTReqIFMetaDocument : CTTReqIFMetaCoreItem, ITTMetaDocument, ITTRe
 
     public CTTReqIFObject? GetReqIFObject()
     {
-        CTTReqIFObject? reqIFObject = null;;
         if (specification == null)
         {
             _ = CoreItem;
         }
 
-        reqIFObject = specification;
-
-        return reqIFObject;
+        return specification;
     }
 
     /// <summary>
@@ -76,10 +73,10 @@ public class CTTReqIFMetaDocument : CTTReqIFMetaCoreItem, ITTMetaDocument, ITTRe
     /// </summary>
     public void SetReqIFObject(CTTReqIFObject value)
     {
-        if (value is CTTReqIFSpecification value2)
+        if (value is CTTReqIFSpecification validSpecification)
         {
             CoreItem = null;
-            specification = value2;
+            specification = validSpecification;
             // With no valid PELROBEX type mapping, FieldValues keep their previous contents and no
             // field values are created.
             if (typeMapping != null && typeMapping.IsMappedToValidPELROBEX())
@@ -104,8 +101,7 @@ public class CTTReqIFMetaDocument : CTTReqIFMetaCoreItem, ITTMetaDocument, ITTRe
         }
         else
         {
-            string exMessage = "Expected parameter to be a CTTReqIFSpecification.";
-            throw new ArgumentException( exMessage, "value" );
+            throw new ArgumentException( "Expected parameter to be a CTTReqIFSpecification.", "value" );
         }
     }
 

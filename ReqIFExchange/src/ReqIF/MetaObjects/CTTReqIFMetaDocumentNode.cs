@@ -149,16 +149,12 @@ public class CTTReqIFMetaDocumentNode : CTTReqIFBaseMetaObject, ITTMetaDocumentN
 
     public CTTReqIFObject? GetReqIFObject()
     {
-        CTTReqIFObject? reqIFObject = null;
-
         if (specHierarchy == null)
         {
             _ = node;
         }
 
-        reqIFObject = specHierarchy;
-
-        return reqIFObject;
+        return specHierarchy;
     }
 
     /// <summary>
@@ -175,7 +171,7 @@ public class CTTReqIFMetaDocumentNode : CTTReqIFBaseMetaObject, ITTMetaDocumentN
     /// </summary>
     public void SetReqIFObject(CTTReqIFObject value)
     {
-        if (value is CTTReqIFSpecHierarchy value2)
+        if (value is CTTReqIFSpecHierarchy validSpecHierarchy)
         {
             // Both are cleared first, so a hierarchy that fails pre-import validation leaves the
             // object empty and Children unset.
@@ -184,17 +180,16 @@ public class CTTReqIFMetaDocumentNode : CTTReqIFBaseMetaObject, ITTMetaDocumentN
             
             validationManager.SetupForPreImportValidation();
 
-            if( validationManager.RunValidators(value2) )
+            if( validationManager.RunValidators(validSpecHierarchy) )
             {
-                this.specHierarchy = value2;
+                this.specHierarchy = validSpecHierarchy;
                                 
                 this.BuildChildMetaDocumentNodes();
             }
         }
         else
         {
-            string exMessage = $"Expected parameter to be a CTTReqIFSpecHierarch not {value.GetType()}";
-            throw new ArgumentException( exMessage, nameof(value) );
+            throw new ArgumentException( $"Expected parameter to be a CTTReqIFSpecHierarch not {value.GetType()}", nameof(value) );
         }
     }
 
