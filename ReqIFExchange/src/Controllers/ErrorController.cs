@@ -58,13 +58,13 @@ namespace ReqIFExchange.Controllers
             logger.LogCritical(exception, "An unexpected error when processing a request at '{path}'", path);
 
             // Send a response to the client
-            string errorID = "An unknown error occurred when processing the request.. " + CTTServiceError.SeeLogsMsg;
+            string clientError = "An unknown error occurred when processing the request.. " + CTTServiceError.SeeLogsMsg;
             // The exception message is passed to the client unchanged, while the full exception
             // with stack trace only goes to the critical log entry above.
             string msg = $"An unexpected error occurred with the {Properties.Resources.ReqIFServiceName} when processing a request at '{path}'. {exception?.Message}";
             // Always reports 500 with the internal server error status, whatever the original
             // exception was, so expected failures must be handled before they reach this endpoint.
-            return new CTTServiceErrorResult(errorID, msg, StatusCodes.Status500InternalServerError, CmdStatus.HttpsStatusCodeInternalServerError);
+            return new CTTServiceErrorResult(clientError, msg, StatusCodes.Status500InternalServerError, CmdStatus.HttpsStatusCodeInternalServerError);
         }
 
         #endregion Public Methods

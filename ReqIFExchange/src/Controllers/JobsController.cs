@@ -104,9 +104,9 @@ public class JobsController : ControllerBase
             }
         if ( result is CTTServiceErrorResult { Value: CTTServiceErrorList errorList } )
             {
-            foreach ( CTTServiceError error2 in errorList.errors.Where( x => !string.IsNullOrWhiteSpace( x.serverError ) ) )
+            foreach ( CTTServiceError error in errorList.errors.Where( x => !string.IsNullOrWhiteSpace( x.serverError ) ) )
                 {
-                logger.LogError( error2.serverError );
+                logger.LogError( error.serverError );
                 }
             }
         return result;

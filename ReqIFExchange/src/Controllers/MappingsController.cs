@@ -97,13 +97,13 @@ public class MappingsController : ControllerBase
                         LastUsed = ti.im.LastUsed,
                         MatchingIDCount = ti.g.Count() +
                             dbContext.Set<Database.Models.Mapping.CTTTypeMappingModel>()
-                            .Where( tm2 => tm2.ImportMappingId == ti.im.Id &&
-                                tm2.ReqIFTypeId == "ReqIFSpecificationTypeAttributeDefinition" )
-                            .Select( tm2 => tm2.ImportMappingId )
+                            .Where( tm => tm.ImportMappingId == ti.im.Id &&
+                                tm.ReqIFTypeId == "ReqIFSpecificationTypeAttributeDefinition" )
+                            .Select( tm => tm.ImportMappingId )
                             .Count(),
                         MappingTotalCount = dbContext.Set<Database.Models.Mapping.CTTTypeMappingModel>()
-                            .Where( tm1 => tm1.ImportMappingId == ti.im.Id )
-                            .Select( tm1 => tm1.ImportMappingId )
+                            .Where( tm => tm.ImportMappingId == ti.im.Id )
+                            .Select( tm => tm.ImportMappingId )
                             .Count(),
                         TotalIDCount = reqIFIds.Count,
                         Filename = ti.im.Filename
