@@ -34,8 +34,7 @@ public class JobsController : ControllerBase
         ActionResult? result = null;
         if ( jobStatus != null )
             {
-            CTTJobStatusResult jsr = new CTTJobStatusResult( jobStatus );
-            result = new JsonResult( jsr );
+            result = new JsonResult( new CTTJobStatusResult( jobStatus ) );
             }
         else
             {
