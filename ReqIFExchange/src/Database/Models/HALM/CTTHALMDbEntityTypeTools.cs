@@ -93,13 +93,13 @@ namespace ReqIFExchange.Database.Models.HALM
         /// </summary>
         public static CTTHALMDbEntityType GetDbEntityType(CTTTypeIdentifier typeIdentifier)
         {
-            CTTHALMDbEntityType hPELROBEXDbEntityType = CTTHALMDbEntityType.InvalidType;
-            if (!TypeIdentifierToDbEntityType.TryGetValue(typeIdentifier.EntityType, out hPELROBEXDbEntityType))
+            CTTHALMDbEntityType halmDbEntityType = CTTHALMDbEntityType.InvalidType;
+            if (!TypeIdentifierToDbEntityType.TryGetValue(typeIdentifier.EntityType, out halmDbEntityType))
             {
                 string message = $"Cannot convert {typeIdentifier.EntityType} to HALMDbEntityType.";
                 throw new KeyNotFoundException(message);
             }
-            return hPELROBEXDbEntityType;
+            return halmDbEntityType;
         }
 
         /// <summary>
@@ -107,13 +107,13 @@ namespace ReqIFExchange.Database.Models.HALM
         /// </summary>
         public static CTTHALMDbEntityType GetDbEntityType(CTTCompositeFieldIdentifier fieldIdentifier)
         {
-            CTTHALMDbEntityType hPELROBEXDbEntityType = CTTHALMDbEntityType.InvalidType;
-            if (!FieldIdentifierToDbEntityType.TryGetValue(fieldIdentifier.EntityType, out hPELROBEXDbEntityType))
+            CTTHALMDbEntityType halmDbEntityType = CTTHALMDbEntityType.InvalidType;
+            if (!FieldIdentifierToDbEntityType.TryGetValue(fieldIdentifier.EntityType, out halmDbEntityType))
             {
                 string message = $"Cannot convert {fieldIdentifier} to HALMDbEntityType.";
                 throw new KeyNotFoundException(message);
             }
-            return hPELROBEXDbEntityType;
+            return halmDbEntityType;
         }
 
         /// <summary>
@@ -122,13 +122,13 @@ namespace ReqIFExchange.Database.Models.HALM
         /// </summary>
         public static CTTHALMDbEntityType GetDbEntityType(CTTItemIdentifier itemIdentifier)
         {
-            CTTHALMDbEntityType hPELROBEXDbEntityType = CTTHALMDbEntityType.InvalidType;
-            if (!ItemIdentifierToDbEntityType.TryGetValue(itemIdentifier.EntityType, out hPELROBEXDbEntityType))
+            CTTHALMDbEntityType halmDbEntityType = CTTHALMDbEntityType.InvalidType;
+            if (!ItemIdentifierToDbEntityType.TryGetValue(itemIdentifier.EntityType, out halmDbEntityType))
             {
                 string message = $"Cannot convert {itemIdentifier} to HALMDbEntityType.";
                 throw new KeyNotFoundException(message);
             }
-            return hPELROBEXDbEntityType;
+            return halmDbEntityType;
         }
 
         /// <summary>
