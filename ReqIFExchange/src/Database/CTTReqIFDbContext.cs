@@ -163,8 +163,7 @@ namespace ReqIFExchange.Database
         }
         public async Task<CTTReqIFTypeModel> GetOrCreateReqIFTypeAsync(CTTReqIFObject reqIFObject)
         {
-            var result = await this.GetOrCreateReqIFTypeAsync(reqIFObject.Identifier);
-            return result;
+            return await this.GetOrCreateReqIFTypeAsync(reqIFObject.Identifier);
         }
         public async Task<CTTReqIFTypeModel> GetOrCreateReqIFTypeAsync(CTTReqIFIdentifier reqIFIdentifier)
         {
@@ -232,9 +231,7 @@ namespace ReqIFExchange.Database
 
         public async Task<CTTHALMMenuItemModel> GetOrCreateMenuItemAsync(CTTHALMTypeModel parentHALMType, string menuItemLabel)
         {
-            var result = await this.GetOrCreateMenuItemAsync(parentHALMType.Id, menuItemLabel);
-
-            return result;
+            return await this.GetOrCreateMenuItemAsync(parentHALMType.Id, menuItemLabel);
         }
         public async Task<CTTHALMMenuItemModel> GetOrCreateMenuItemAsync(uint parentHALMTypeId, string menuItemLabel)
         {

@@ -83,15 +83,12 @@ namespace ReqIFExchange.Database.Models.Association
 
             // The node model and the import are new, so they are set as navigations and inserted
             // together with the association.
-            var result = new CTTDocumentNodeAssociation()
+            return new CTTDocumentNodeAssociation()
             {
                 SpecHierarchy = reqIFSpecHierarchy,
                 HALMDocumentNode = halmDocumentNode,
                 ImportModel = importModel
             };
-            
-
-            return result;
         }
 
         // Private functions

@@ -76,7 +76,7 @@ namespace ReqIFExchange.Database.Models.Association
             var reqIFAttrDefType = await dbContext.GetOrCreateReqIFTypeAsync(metaFieldValue.AttributeDefinitionIdentifier);
 
             // The association is set as a navigation, so its key may still be unset here.
-            var result = new CTTFieldValueAssociationModel()
+            return new CTTFieldValueAssociationModel()
             {
                 DataAssociation = dataAssociation,
                 FieldTypeId = halmFieldType.Id,
@@ -84,8 +84,6 @@ namespace ReqIFExchange.Database.Models.Association
                 IsSimplified = metaFieldValue.IsSimplified,
                 OriginalValue = metaFieldValue.OriginalXHTMLValue
             };
-
-            return result;
         }
     }
 }
