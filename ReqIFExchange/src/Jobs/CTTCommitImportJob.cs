@@ -101,12 +101,12 @@ namespace ReqIFExchange.Jobs
 
         private void EnsureServerDataLookupIsPopulated()
         {
-            var RPCComms = new CTTReqIFComms(this.importParams.ServiceConfiguration.PELROBEXServerInfo) { AuthToken = (string)this.importParams.AuthToken };
+            var comms = new CTTReqIFComms(this.importParams.ServiceConfiguration.PELROBEXServerInfo) { AuthToken = (string)this.importParams.AuthToken };
 
             CTTServerDataLookup serverDataLookup = this.importParams.ServerDataLookup;
             // Only the last lookup flag is set, so just that lookup is forced here. The field
             // labels used by the error handlers are read right after this call.
-            serverDataLookup.EnsureLookupsPopulated(RPCComms, false, false, false, false, true);
+            serverDataLookup.EnsureLookupsPopulated(comms, false, false, false, false, true);
         }
 
         private void ImportCommitter_ProgressChanged(string message, uint itemsProcessed, uint totalItems)

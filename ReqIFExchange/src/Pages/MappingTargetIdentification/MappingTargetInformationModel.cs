@@ -80,12 +80,12 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
 
         private void FetchPELROBEXData(CTTReqIFSession reqIFSession)
         {
-            var RPCComms = new CTTReqIFComms(this.configuration.PELROBEXServerInfo) { AuthToken = (string)reqIFSession.ClientContext.PELROBEXAuthToken };
+            var comms = new CTTReqIFComms(this.configuration.PELROBEXServerInfo) { AuthToken = (string)reqIFSession.ClientContext.PELROBEXAuthToken };
 
             CTTServerDataLookup serverDataLookup = reqIFSession.SessionCache.ServerDataLookup;
             // Loads every lookup the builder uses, going to the server through RPC with the
             // session's token.
-            serverDataLookup.EnsureAllLookupsPopulated(RPCComms);
+            serverDataLookup.EnsureAllLookupsPopulated(comms);
 
             this.FieldLabels = serverDataLookup.FieldLabelLookup;
             this.fieldDefinitions = serverDataLookup.FieldLookup;
