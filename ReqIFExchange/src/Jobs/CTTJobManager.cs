@@ -421,14 +421,14 @@ namespace ReqIFExchange.Jobs
                     catch(AggregateException ex)
                     {
                         // Expected from the manager's perspective.
-                        ex.Handle((even) =>
+                        ex.Handle((innerException) =>
                         {
                             // Cancellation is the expected outcome here; only other faults are
                             // logged, and every exception is marked handled so none escapes
                             // Dispose.
-                            if ((even is OperationCanceledException) == false)
+                            if ((innerException is OperationCanceledException) == false)
                             {
-                                log.LogError(even, "Unhandled exception when disposing job manager.");
+                                log.LogError(innerException, "Unhandled exception when disposing job manager.");
                             }
                         
                             return true;
