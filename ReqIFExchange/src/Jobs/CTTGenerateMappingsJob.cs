@@ -159,8 +159,7 @@ namespace ReqIFExchange.Jobs
             // Example: a name like "3f2a....yaml" inside the working directory, so concurrent jobs
             // never share a file.
             var fileName = Guid.NewGuid().ToString() + ".yaml";
-            var filePath = Path.Combine(jobParams.WorkingDirectory, fileName);
-            return filePath;
+            return Path.Combine(jobParams.WorkingDirectory, fileName);
         }
 
         private void Generator_ProgressChanged(string message, uint itemsProcessed, uint totalItems)

@@ -21,7 +21,6 @@ public class CTTGenerateMappingJobResult : ITTJobResult
 
 	public IActionResult CreateResponse()
 	{
-		var result = new GenerateMappingJsonResult { mappingFilePath = MappingFilePath };
-		return new JsonResult( result );
+		return new JsonResult( new GenerateMappingJsonResult { mappingFilePath = MappingFilePath } );
 	}
 }
