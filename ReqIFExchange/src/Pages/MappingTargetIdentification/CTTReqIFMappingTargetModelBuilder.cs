@@ -21,7 +21,7 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
         /// Keyed by menu ID so a menu that several fields point to appears once, with every
         /// referencing field kept in its list.
         /// </summary>
-        private readonly Dictionary<RecordID, CTTReferencedMenu> referencedMenuFields = new();
+        private readonly Dictionary<RecordID, CTTReferencedMenu> referencedMenus = new();
 
         private readonly ITTRequirementTypeLookup requirementTypes;
         private readonly ITTFieldDefinitionLookup fieldDefinitions;
@@ -72,7 +72,7 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
             var targetMenus = new List<CTTReqIFTargetMenu>();
 
             // Empty if no editable menu field was found; the model then has no menus.
-            foreach(var referencedMenu in this.referencedMenuFields.Values)
+            foreach(var referencedMenu in this.referencedMenus.Values)
             {
                 targetMenus.Add(CreateTargetMenu(referencedMenu));
             }
@@ -188,11 +188,11 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
                     targetField = new CTTTargetMenuField(fieldDefMenu, menu);
                     // Registers the menu on first sight and then adds this field, so a shared menu
                     // collects all its fields.
-                    if(!this.referencedMenuFields.ContainsKey(menu.Id))
+                    if(!this.referencedMenus.ContainsKey(menu.Id))
                     {
-                        this.referencedMenuFields[menu.Id] = new CTTReferencedMenu(menu);
+                        this.referencedMenus[menu.Id] = new CTTReferencedMenu(menu);
                     }
-                    this.referencedMenuFields[menu.Id].ReferencingFields.Add(fieldDefMenu);
+                    this.referencedMenus[menu.Id].ReferencingFields.Add(fieldDefMenu);
                 }
                 else
                 {
