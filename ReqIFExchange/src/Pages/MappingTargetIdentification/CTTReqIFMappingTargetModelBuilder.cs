@@ -52,19 +52,17 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
         {
             // Menus are collected as a side effect of building the field lists, so the entities
             // must be built before the menus; the argument order of this call guarantees that.
-            var targetModel = new CTTReqIFMappingTargetModel(CreateTargetEntities(), CreateTargetMenus());
-            return targetModel;
+            return new CTTReqIFMappingTargetModel(CreateTargetEntities(), CreateTargetMenus());
         }
 
         private IReadOnlyCollection<CTTTargetEntity> CreateTargetEntities()
         {
-            var targetEntities = new List<CTTTargetEntity>
+            return new List<CTTTargetEntity>
             {
                 CreateRequirementDocumentTargetEntity(),
                 CreateRequirementTargetEntity(),
                 CreateLinkTargetEntity()
             };
-            return targetEntities;
         }
 
         private IReadOnlyCollection<CTTReqIFTargetMenu> CreateTargetMenus()
@@ -141,8 +139,7 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
             var typeIdentifier = new CTTTypeIdentifier(PELROBEXDefinedTypes.TT_REQUIREMENT_DOCUMENT, TypeConstants.ANY_ITEM, this.fieldLabels.RequirementDocuments_US);
             // Documents pass no subtype list, so every editable document field is kept without a
             // per-subtype check.
-            var targetEntity = new CTTTargetEntity(typeIdentifier, null, CreateTargetFields(PELROBEXDefinedTypes.TT_REQUIREMENT_DOCUMENT));
-            return targetEntity;
+            return new CTTTargetEntity(typeIdentifier, null, CreateTargetFields(PELROBEXDefinedTypes.TT_REQUIREMENT_DOCUMENT));
         }
 
         private CTTTargetEntity CreateRequirementTargetEntity()
@@ -150,8 +147,7 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
             var typeIdentifier = new CTTTypeIdentifier(PELROBEXDefinedTypes.TT_REQUIREMENT, TypeConstants.ANY_ITEM, this.fieldLabels.Requirements_US);
             var targetTypeList = CreateTargetRequirementTypes();
             List<CTTTargetField> fieldList = CreateTargetFields(PELROBEXDefinedTypes.TT_REQUIREMENT, targetTypeList);
-            var targetEntity = new CTTTargetEntity(typeIdentifier, targetTypeList, fieldList);
-            return targetEntity;
+            return new CTTTargetEntity(typeIdentifier, targetTypeList, fieldList);
         }
 
         private CTTTargetEntity CreateLinkTargetEntity()
@@ -159,11 +155,10 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
             var typeIdentifier = new CTTTypeIdentifier(PELROBEXDefinedTypes.TT_LINK, TypeConstants.ANY_ITEM, "Link");
             // Link fields come from the peer link table, while the selectable link types are
             // parent/child definitions.
-            var targetEntity = new CTTTargetEntity(typeIdentifier, CreateTargetLinkTypes(), CreateTargetFields(PELROBEXDefinedTypes.TT_PEER_LINK))
+            return new CTTTargetEntity(typeIdentifier, CreateTargetLinkTypes(), CreateTargetFields(PELROBEXDefinedTypes.TT_PEER_LINK))
             {
                 TargetTypesHeadings = new List<string> { "Link definition", "Description" }
             };
-            return targetEntity;
         }
 
         private List<CTTTargetField> CreateTargetFields(TableID forType, List<CTTTargetType> targetTypeList = null)
