@@ -63,12 +63,10 @@ public class CTTReqIFComms
 
     public async Task<PELROBEXDotNetCore.Fields.ITTFieldLabelLookup> GetFieldLabelsAsync()
     {
-        var lookup = await Task.Run(() =>
+        return await Task.Run(() =>
         {
             return GetFieldLabels();
         });
-
-        return lookup;
     }
 
     public PELROBEXDotNetCore.Fields.ITTFieldDefinitionLookup GetFieldDefinitions(ISet<SupportedFieldDefinitionTypes> forTypes = null)
@@ -91,24 +89,20 @@ public class CTTReqIFComms
 
     public async Task<PELROBEXDotNetCore.Fields.ITTFieldDefinitionLookup> GetFieldDefinitionsAsync(ISet<SupportedFieldDefinitionTypes> forTypes = null)
     {
-        var lookup = await Task.Run(() =>
+        return await Task.Run(() =>
         {
             return GetFieldDefinitions(forTypes);
         });
-
-        return lookup;
     }
 
     public async Task<PELROBEXDotNetCore.Fields.ITTFieldDefinitionLookup> GetFieldDefinitionsAsync(params SupportedFieldDefinitionTypes[] forTypes)
     {
-        var lookup = await Task.Run(() =>
+        return await Task.Run(() =>
         {
             // Calls the set-based async overload and returns its awaited lookup. Duplicate types
             // in the params array collapse when the set is built.
             return GetFieldDefinitionsAsync((ISet<SupportedFieldDefinitionTypes>)new HashSet<SupportedFieldDefinitionTypes>(forTypes));
         });
-
-        return lookup;
     }
 
     public PELROBEXDotNetCore.RM.ITTRequirementTypeLookup GetRequirementTypes()
@@ -118,12 +112,10 @@ public class CTTReqIFComms
 
     public async Task<PELROBEXDotNetCore.RM.ITTRequirementTypeLookup> GetRequirementTypesAsync()
     {
-        var lookup = await Task.Run(() =>
+        return await Task.Run(() =>
         {
             return GetRequirementTypes();
         });
-
-        return lookup;
     }
 
 
@@ -135,29 +127,23 @@ public class CTTReqIFComms
 
     public async Task<PELROBEXDotNetCore.Links.ITTLinkDefinitionLookup> GetLinkDefinitionsAsync()
     {
-        var lookup = await Task.Run(() =>
+        return await Task.Run(() =>
         {
             return GetLinkDefinitions();
         });
-
-        return lookup;
     }
 
     public IList<PELROBEXDotNetCore.Fields.Menus.CTTMenu> GetMenus()
     {
-        var rpcMenus = RPCComms.GetMenus().ToBusinessObjects();
-
-        return rpcMenus;
+        return RPCComms.GetMenus().ToBusinessObjects();
     }
 
     public async Task<IList<PELROBEXDotNetCore.Fields.Menus.CTTMenu>> GetMenusAsync()
     {
-        var menus = await Task.Run(() =>
+        return await Task.Run(() =>
         {
             return GetMenus();
         });
-
-        return menus;
     }
 
     public PELROBEXDotNetCore.Fields.Menus.CTTMenu GetMenuWithItems(UInt32 inMenuID, Boolean bExpandItems = true, Boolean bExpandFields = false)
@@ -167,12 +153,10 @@ public class CTTReqIFComms
 
     public async Task<PELROBEXDotNetCore.Fields.Menus.CTTMenu> GetMenuWithItemsAsync(UInt32 inMenuID, Boolean bExpandItems = true, Boolean bExpandFields = false)
     {
-        var lookup = await Task.Run(() =>
+        return await Task.Run(() =>
         {
             return GetMenuWithItems(inMenuID, bExpandItems, bExpandFields);
         });
-
-        return lookup;
     }
 
     public PELROBEXDotNetCore.Fields.Menus.ITTMenuLookup GetAllMenusWithItems()
@@ -202,12 +186,10 @@ public class CTTReqIFComms
 
     public async Task<PELROBEXDotNetCore.Fields.Menus.ITTMenuLookup> GetAllMenusWithItemsAsync()
     {
-        var lookup = await Task.Run(() =>
+        return await Task.Run(() =>
         {
             return GetAllMenusWithItems();
         });
-
-        return lookup;
     }
 
     public IList<PELROBEXDotNetCore.Fields.Menus.CTTMenuItem> CreateMenuItems(PELROBEXDotNetCore.Constants.RecordID inMenuID, ICollection<PELROBEXDotNetCore.Fields.Menus.CTTMenuItem> menuItems)
@@ -219,12 +201,10 @@ public class CTTReqIFComms
 
     public async Task<IList<PELROBEXDotNetCore.Fields.Menus.CTTMenuItem>> CreateMenuItemsAsync(PELROBEXDotNetCore.Constants.RecordID inMenuID, ICollection<PELROBEXDotNetCore.Fields.Menus.CTTMenuItem> menuItems)
     {
-        var lookup = await Task.Run(() =>
+        return await Task.Run(() =>
         {
             return CreateMenuItems(inMenuID, menuItems);
         });
-
-        return lookup;
     }
 
     public CTTRPCAggregateCoreItemResults CreateRequirements(ICollection<ITTMetaRequirement> requirements,
