@@ -53,14 +53,12 @@ namespace ReqIFExchange.Session
         /// </summary>
         public void RegisterSessionJob(string sessionID, CTTJobID jobID)
         {
-            var session = GetSession(sessionID);
-            session?.RegisterJob(jobID);
+            GetSession(sessionID)?.RegisterJob(jobID);
         }
 
         public void DeregisterSessionJob(string sessionID, CTTJobID jobID)
         {
-            var session = GetSession(sessionID);
-            session?.DeregisterJob(jobID);
+            GetSession(sessionID)?.DeregisterJob(jobID);
         }
 
         /// <summary>
