@@ -229,14 +229,12 @@ namespace ReqIFExchange
          // file is optional, a missing one is ignored.
          var appsettingsFile = $"appsettings.{environmentName}.json";
 
-         var finalConfiguration = configurationBuilder.SetBasePath( Directory.GetCurrentDirectory() )
+         return configurationBuilder.SetBasePath( Directory.GetCurrentDirectory() )
             .AddJsonFile( "appsettings.json", optional: true, reloadOnChange: true )
             .AddJsonFile( appsettingsFile, optional: true, reloadOnChange: true )
             .AddEnvironmentVariables()
             .AddCommandLine(args)
             .Build();
-
-        return finalConfiguration;
       }
 
       static void InitializeLogger(IConfiguration appConfiguration)
