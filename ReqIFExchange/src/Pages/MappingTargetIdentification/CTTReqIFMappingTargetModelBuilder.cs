@@ -21,7 +21,7 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
         /// Keyed by menu ID so a menu that several fields point to appears once, with every
         /// referencing field kept in its list.
         /// </summary>
-        private readonly Dictionary<RecordID, CTTReferencedMenu> referencedMenuFields = new();
+        private readonly Dictionary<RecordID, CTTReferencedMenu> referencedMenus = new();
 
         private readonly ITTRequirementTypeLookup requirementTypes;
         private readonly ITTFieldDefinitionLookup fieldDefinitions;
@@ -52,19 +52,17 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
         {
             // Menus are collected as a side effect of building the field lists, so the entities
             // must be built before the menus; the argument order of this call guarantees that.
-            var targetModel = new CTTReqIFMappingTargetModel(CreateTargetEntities(), CreateTargetMenus());
-            return targetModel;
+            return new CTTReqIFMappingTargetModel(CreateTargetEntities(), CreateTargetMenus());
         }
 
         private IReadOnlyCollection<CTTTargetEntity> CreateTargetEntities()
         {
-            var targetEntities = new List<CTTTargetEntity>
+            return new List<CTTTargetEntity>
             {
                 CreateRequirementDocumentTargetEntity(),
                 CreateRequirementTargetEntity(),
                 CreateLinkTargetEntity()
             };
-            return targetEntities;
         }
 
         private IReadOnlyCollection<CTTReqIFTargetMenu> CreateTargetMenus()
@@ -72,7 +70,7 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
             var targetMenus = new List<CTTReqIFTargetMenu>();
 
             // Empty if no editable menu field was found; the model then has no menus.
-            foreach(var referencedMenu in this.referencedMenuFields.Values)
+            foreach(var referencedMenu in this.referencedMenus.Values)
             {
                 targetMenus.Add(CreateTargetMenu(referencedMenu));
             }
@@ -141,8 +139,7 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
             var typeIdentifier = new CTTTypeIdentifier(PELROBEXDefinedTypes.TT_REQUIREMENT_DOCUMENT, TypeConstants.ANY_ITEM, this.fieldLabels.RequirementDocuments_US);
             // Documents pass no subtype list, so every editable document field is kept without a
             // per-subtype check.
-            var targetEntity = new CTTTargetEntity(typeIdentifier, null, CreateTargetFields(PELROBEXDefinedTypes.TT_REQUIREMENT_DOCUMENT));
-            return targetEntity;
+            return new CTTTargetEntity(typeIdentifier, null, CreateTargetFields(PELROBEXDefinedTypes.TT_REQUIREMENT_DOCUMENT));
         }
 
         private CTTTargetEntity CreateRequirementTargetEntity()
@@ -150,8 +147,7 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
             var typeIdentifier = new CTTTypeIdentifier(PELROBEXDefinedTypes.TT_REQUIREMENT, TypeConstants.ANY_ITEM, this.fieldLabels.Requirements_US);
             var targetTypeList = CreateTargetRequirementTypes();
             List<CTTTargetField> fieldList = CreateTargetFields(PELROBEXDefinedTypes.TT_REQUIREMENT, targetTypeList);
-            var targetEntity = new CTTTargetEntity(typeIdentifier, targetTypeList, fieldList);
-            return targetEntity;
+            return new CTTTargetEntity(typeIdentifier, targetTypeList, fieldList);
         }
 
         private CTTTargetEntity CreateLinkTargetEntity()
@@ -159,11 +155,10 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
             var typeIdentifier = new CTTTypeIdentifier(PELROBEXDefinedTypes.TT_LINK, TypeConstants.ANY_ITEM, "Link");
             // Link fields come from the peer link table, while the selectable link types are
             // parent/child definitions.
-            var targetEntity = new CTTTargetEntity(typeIdentifier, CreateTargetLinkTypes(), CreateTargetFields(PELROBEXDefinedTypes.TT_PEER_LINK))
+            return new CTTTargetEntity(typeIdentifier, CreateTargetLinkTypes(), CreateTargetFields(PELROBEXDefinedTypes.TT_PEER_LINK))
             {
                 TargetTypesHeadings = new List<string> { "Link definition", "Description" }
             };
-            return targetEntity;
         }
 
         private List<CTTTargetField> CreateTargetFields(TableID forType, List<CTTTargetType> targetTypeList = null)
@@ -188,11 +183,11 @@ namespace ReqIFExchange.Pages.MappingTargetIdentification
                     targetField = new CTTTargetMenuField(fieldDefMenu, menu);
                     // Registers the menu on first sight and then adds this field, so a shared menu
                     // collects all its fields.
-                    if(!this.referencedMenuFields.ContainsKey(menu.Id))
+                    if(!this.referencedMenus.ContainsKey(menu.Id))
                     {
-                        this.referencedMenuFields[menu.Id] = new CTTReferencedMenu(menu);
+                        this.referencedMenus[menu.Id] = new CTTReferencedMenu(menu);
                     }
-                    this.referencedMenuFields[menu.Id].ReferencingFields.Add(fieldDefMenu);
+                    this.referencedMenus[menu.Id].ReferencingFields.Add(fieldDefMenu);
                 }
                 else
                 {
