@@ -162,7 +162,6 @@ namespace ReqIFExchange.ReqIF {
 			if (aggregateList == null && documents != null) {
 				aggregateList = new List<TReqIFType>();
 				HashSet<string> uniqueObjectIDs = new HashSet<string>();
-				aggregateList = new List<TReqIFType>();
 				foreach (ITTReqIFDataSource document in documents) {
 					IReadOnlyList<TReqIFType> additionalObjects = dataSourceAccessor(document);
 					// A document that has no collection of this kind contributes nothing instead

@@ -17,7 +17,6 @@ namespace ReqIFExchange.Controllers.Results
         public CTTServiceErrorList(CTTServiceError error)
             : this(new List<CTTServiceError> { error })
         {
-            errors = errors;
         }
 
         public CTTServiceErrorList(IEnumerable<CTTServiceError> errors)

@@ -263,8 +263,6 @@ namespace ReqIFExchange.ReqIF.Mapping
         /// </summary>
         private void LoadFieldMappings(IReadOnlyCollection<CTTAttributeDefinition>? attributesYAML, ITTReqIFFieldMappingLookup fieldMappingLookup, CTTReqIFSpecType parentType)
         {
-            // This list is never filled; mappings go straight into fieldMappingLookup.
-            ICollection<CTTReqIFFieldMapping> fieldMappings = new List<CTTReqIFFieldMapping>();
             if (attributesYAML != null)
             {
                 foreach (CTTAttributeDefinition attributeYAML in attributesYAML)

@@ -49,11 +49,6 @@ public class CTTReqIFMetaDocument : CTTReqIFMetaCoreItem, ITTMetaDocument, ITTRe
 
     public CTTReqIFObject? GetReqIFObject()
     {
-        if (specification == null)
-        {
-            _ = CoreItem;
-        }
-
         return specification;
     }
 

@@ -149,11 +149,6 @@ public class CTTReqIFMetaDocumentNode : CTTReqIFBaseMetaObject, ITTMetaDocumentN
 
     public CTTReqIFObject? GetReqIFObject()
     {
-        if (specHierarchy == null)
-        {
-            _ = node;
-        }
-
         return specHierarchy;
     }
 

@@ -41,12 +41,6 @@ namespace ReqIFExchange.ReqIF.MetaObjects
 
         public CTTReqIFObject? GetReqIFObject()
         {
-            if (null == specObject)
-            {
-                // Touching CoreItem is done only for its getter's effect when the SpecObject has
-                // been replaced.
-                _ = CoreItem;
-            }
             return specObject;
         }
 
