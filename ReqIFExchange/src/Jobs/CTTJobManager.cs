@@ -103,7 +103,7 @@ namespace ReqIFExchange.Jobs
             // Default: running jobs are cancelled after one hour, and finished results are kept
             // for one hour.
             this.activeJobLimit = TimeSpan.FromHours(1);
-            this.compltedJobLimit = TimeSpan.FromHours(1);
+            this.completedJobLimit = TimeSpan.FromHours(1);
 
             this.log = serviceLog;
         }
@@ -156,7 +156,7 @@ namespace ReqIFExchange.Jobs
                 var result = default(TimeSpan);
                 lock(this.completedJobLimitLock)
                 {
-                    result = this.compltedJobLimit;
+                    result = this.completedJobLimit;
                 }
 
                 return result;
@@ -165,7 +165,7 @@ namespace ReqIFExchange.Jobs
             set {
                 lock(this.completedJobLimitLock)
                 {
-                    this.compltedJobLimit = value;
+                    this.completedJobLimit = value;
                 }
             }
         }
@@ -490,7 +490,7 @@ namespace ReqIFExchange.Jobs
         private readonly object completedJobLimitLock = new object();
 
         private TimeSpan activeJobLimit;
-        private TimeSpan compltedJobLimit;
+        private TimeSpan completedJobLimit;
         
         private bool isDisposed;
     }

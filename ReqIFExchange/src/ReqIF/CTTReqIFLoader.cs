@@ -194,9 +194,9 @@ namespace ReqIFExchange.ReqIF
                 // are not picked up in this session.
                 if (reqIFDocument == null)
                 {
-                    string fileTOLoad = Path.Combine(this.reqIFDirectory, reqIFFilename);
+                    string fileToLoad = Path.Combine(this.reqIFDirectory, reqIFFilename);
 
-                    ITTReqIFFile reqIFFile = this.CreateReqIFFile(fileTOLoad);
+                    ITTReqIFFile reqIFFile = this.CreateReqIFFile(fileToLoad);
 
                     IEnumerable<ReqIFSharp.ReqIF> reqIFs = reqIFFile.Load();
                     // If a file yields several ReqIF roots, each is cached under the same file

@@ -63,10 +63,10 @@ public class ValidationReportModel : PageModel
     public IReadOnlyCollection<CTTReqIFValidationReportMappedLinkModel> LinkMappings { get; private set; }
     public bool HaveLinkMappings { get => LinkMappings.Count > 0; }
 
-    public IReadOnlyCollection<CTTReqIFValidationReportUnmappedTypeModel> UnamppedTypes { get; private set; }
-    public bool HaveUnammpedTypes { get => UnamppedTypes.Count > 0; }
+    public IReadOnlyCollection<CTTReqIFValidationReportUnmappedTypeModel> UnmappedTypes { get; private set; }
+    public bool HaveUnmappedTypes { get => UnmappedTypes.Count > 0; }
 
-    public bool HaveAnyMappingData { get => HaveInvalidTypeMappings || HaveDocumentMappings || HaveRequirementMappings || HaveLinkMappings || HaveUnammpedTypes; }
+    public bool HaveAnyMappingData { get => HaveInvalidTypeMappings || HaveDocumentMappings || HaveRequirementMappings || HaveLinkMappings || HaveUnmappedTypes; }
 
     public CTTReqIFImportMessagesModel Messages { get; private set; }
     public bool HaveMessages { get => Messages.HaveData; }
@@ -101,7 +101,7 @@ public class ValidationReportModel : PageModel
             RequirementMappings = modelGenerator.BuildRequirementMappingsModelList();
 
             LinkMappings = modelGenerator.BuildLinkMappingsModelList();
-            UnamppedTypes = modelGenerator.BuildUnamppedTypesModelList();
+            UnmappedTypes = modelGenerator.BuildUnmappedTypesModelList();
 
             Messages = modelGenerator.BuildMessagesModel();
 

@@ -221,13 +221,13 @@ namespace ReqIFExchange.ReqIF.MetaObjects
             else
             {
                 ITTMetaRequirement? parentRequirement = ImportData.MetaObjects.GetRequirement(parentIdentifier.ReqIFID);
-                ITTMetaRequirement? childRequriement = ImportData.MetaObjects.GetRequirement(childIdentifier.ReqIFID);
+                ITTMetaRequirement? childRequirement = ImportData.MetaObjects.GetRequirement(childIdentifier.ReqIFID);
 
                 // When both requirements are absent, nothing is logged here; only a half-resolved
                 // relation is reported.
-                if (null != parentRequirement || null != childRequriement)
+                if (null != parentRequirement || null != childRequirement)
                 {
-                    if (null == parentRequirement || null == childRequriement)
+                    if (null == parentRequirement || null == childRequirement)
                     {
 
                         string errMsg = $"ReqIF '{specRelation!.ID}' SpecRelation that is a '[{specRelation.GetRelationType()?.DisplayName ?? "<unknown>"}]' type cannot be imported.";
@@ -236,7 +236,7 @@ namespace ReqIFExchange.ReqIF.MetaObjects
                             errMsg += $" Source SpecObject 'Name: {parentIdentifier.DisplayText}, ID: {parentIdentifier.ReqIFID}' was not imported.";
                         }
 
-                        if (null == childRequriement)
+                        if (null == childRequirement)
                         {
                             errMsg += $" Destination SpecObject [Name: {childIdentifier.DisplayText}, ID: {childIdentifier.ReqIFID}' was not imported.";
                         }

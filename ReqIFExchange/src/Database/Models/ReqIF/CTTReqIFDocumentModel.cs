@@ -37,11 +37,11 @@ public class CTTReqIFDocumentModel
     {
         // Only header, tool extension, language and the data and spec types are kept; the stored
         // copy holds type definitions, not objects or hierarchies.
-        var stripedDocuments = StripReqIFData( reqIFDataSource.GetRawReqIF() );
+        var strippedDocuments = StripReqIFData( reqIFDataSource.GetRawReqIF() );
 
         var result = new CTTReqIFDocumentModel
         {
-            ReqIFData = ConvertDocumentToXML( stripedDocuments )
+            ReqIFData = ConvertDocumentToXML( strippedDocuments )
         };
         // The key is the SHA-256 of the serialized XML, so identical trimmed documents share one
         // row and a changed type definition gives a new key.

@@ -102,7 +102,7 @@ public class CTTReqIFValidationReportModelGenerator : CTTReqIFImportBaseModelGen
    /// Lists types that are not mapped to any target and logged no messages, so they are skipped
    /// silently rather than reported as invalid. Document types are never listed here.
    /// </summary>
-   public IReadOnlyCollection<CTTReqIFValidationReportUnmappedTypeModel> BuildUnamppedTypesModelList()
+   public IReadOnlyCollection<CTTReqIFValidationReportUnmappedTypeModel> BuildUnmappedTypesModelList()
    {
       List<CTTReqIFValidationReportUnmappedTypeModel> models = new List<CTTReqIFValidationReportUnmappedTypeModel>();
 
