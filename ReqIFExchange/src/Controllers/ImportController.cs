@@ -4,6 +4,7 @@ using ReqIFExchange.Controllers.Results;
 using ReqIFExchange.Jobs;
 using ReqIFExchange.ReqIF;
 using ReqIFExchange.Session;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 
 namespace ReqIFExchange.Controllers;
@@ -36,14 +37,14 @@ public class ImportController : ControllerBase
             logger.LogError( "Either previousMappingID or mappingFilePath must be specified." );
             result = new CTTServiceErrorResult( "Failed to validate mapping. " + CTTServiceErrorResult.SeeLogsMsg,
                 "Failed to validate mapping. Either previousMappingID or mappingFilePath must be specified.",
-                400, PELROBEXDotNetCore.CmdStatus.kInvalidPathFormat );
+                StatusCodes.Status400BadRequest, PELROBEXDotNetCore.CmdStatus.kInvalidPathFormat );
             }
         else if ( importParams.previousMappingID.HasValue && importParams.mappingFilePath != null )
             {
             logger.LogError( "Both previousMappingID and mappingFilePath cannot both be specified at the same time." );
             result = new CTTServiceErrorResult( "Failed to validate mapping. " + CTTServiceErrorResult.SeeLogsMsg,
                 "Failed to validate mapping. Both previousMappingID and mappingFilePath cannot both be specified at the same time.",
-                400, PELROBEXDotNetCore.CmdStatus.kInvalidPathFormat );
+                StatusCodes.Status400BadRequest, PELROBEXDotNetCore.CmdStatus.kInvalidPathFormat );
             }
         else if ( session == null )
             {
@@ -81,7 +82,7 @@ public class ImportController : ControllerBase
                 " did not validate a ReqIF file mapping.";
             logger.LogError( serverError );
             result = new CTTServiceErrorResult( preErrorMsg + " " + CTTServiceErrorResult.SeeLogsMsg,
-                serverError, 409, null );
+                serverError, StatusCodes.Status409Conflict, null );
             }
         else if ( session.ClientContext.PELROBEXAuthToken.IsTokenExpired() )
             {
@@ -90,7 +91,7 @@ public class ImportController : ControllerBase
             logger.LogError( serverError );
             result = new CTTServiceErrorResult( preErrorMsg + " " + CTTServiceErrorResult.SeeLogsMsg,
                 preErrorMsg + " The " + Properties.Resources.ReqIFServiceName + " session has an expired communication token.",
-                403, PELROBEXDotNetCore.CmdStatus.kSessionExpired );
+                StatusCodes.Status403Forbidden, PELROBEXDotNetCore.CmdStatus.kSessionExpired );
             }
         else
             {

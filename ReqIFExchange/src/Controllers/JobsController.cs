@@ -5,6 +5,7 @@ using ReqIFExchange.Jobs;
 using ReqIFExchange.Jobs.Results;
 using ReqIFExchange.Properties;
 using ReqIFExchange.Session;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 
 namespace ReqIFExchange.Controllers;
@@ -45,7 +46,7 @@ public class JobsController : ControllerBase
                 cmdStat = PELROBEXDotNetCore.CmdStatus.kTargetNotFound
                 };
             logger.LogError( e.serverError );
-            result = new CTTServiceErrorResult( e, 404 );
+            result = new CTTServiceErrorResult( e, StatusCodes.Status404NotFound );
             }
         return result;
         }
@@ -75,7 +76,7 @@ public class JobsController : ControllerBase
                         serverError = $"{clientError} '{jobID}' job finished without producing a result.",
                         cmdStat = PELROBEXDotNetCore.CmdStatus.kErrorUndefinedCondition
                         };
-                    result = new CTTServiceErrorResult( error, 500 );
+                    result = new CTTServiceErrorResult( error, StatusCodes.Status500InternalServerError );
                     }
                 sessionManager.DeregisterSessionJob(
                     CTTSessionUtils.GetSessionID( Request.Headers ),
@@ -88,7 +89,7 @@ public class JobsController : ControllerBase
                     clientError = clientError + " " + CTTServiceError.SeeLogsMsg,
                     serverError = $"{clientError} '{jobID}' job is not finished."
                     };
-                result = new CTTServiceErrorResult( error, 400 );
+                result = new CTTServiceErrorResult( error, StatusCodes.Status400BadRequest );
                 }
             }
         else
@@ -99,7 +100,7 @@ public class JobsController : ControllerBase
                 serverError = clientError + " " + GetJobNotFoundMessage( jobID ),
                 cmdStat = PELROBEXDotNetCore.CmdStatus.kTargetNotFound
                 };
-            result = new CTTServiceErrorResult( e, 404 );
+            result = new CTTServiceErrorResult( e, StatusCodes.Status404NotFound );
             }
         if ( result is CTTServiceErrorResult { Value: CTTServiceErrorList errorList } )
             {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Microsoft.Extensions.Logging;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using ReqIFExchange.Controllers.Params;
 using ReqIFExchange.Controllers.Results;
@@ -120,7 +121,7 @@ public class MappingsController : ControllerBase
                     "A database error occurred when finding previous ReqIF import mapping information. " +
                     CTTServiceErrorResult.SeeLogsMsg,
                     "A database error occurred when finding previous ReqIF import mapping information. " +
-                    exc.Message, 500, PELROBEXDotNetCore.CmdStatus.kErrorDatabaseSignal );
+                    exc.Message, StatusCodes.Status500InternalServerError, PELROBEXDotNetCore.CmdStatus.kErrorDatabaseSignal );
                 }
             }
         return result;
@@ -139,7 +140,7 @@ public class MappingsController : ControllerBase
                 result = new CTTServiceErrorResult(
                     "Cannot find previous ReqIF import mapping information to delete. " +
                     CTTServiceError.SeeLogsMsg,
-                    $"Cannot find previous ReqIF import mapping information with ID [{mappingID}] to delete.", 404,
+                    $"Cannot find previous ReqIF import mapping information with ID [{mappingID}] to delete.", StatusCodes.Status404NotFound,
                     PELROBEXDotNetCore.CmdStatus.kTargetNotFound );
                 logger.LogError( "Cannot find previous ReqIF import mapping information with ID [{mappingID}] to delete.", mappingID );
                 }
@@ -160,7 +161,7 @@ public class MappingsController : ControllerBase
             result = new CTTServiceErrorResult(
                 "A database error occurred when deleting previous ReqIF import mapping information. " +
                 CTTServiceErrorResult.SeeLogsMsg,
-                $"A database error occurred when deleting previous ReqIF import mapping information with ID {mappingID}. {exc.Message}", 500, PELROBEXDotNetCore.CmdStatus.kErrorDatabaseSignal );
+                $"A database error occurred when deleting previous ReqIF import mapping information with ID {mappingID}. {exc.Message}", StatusCodes.Status500InternalServerError, PELROBEXDotNetCore.CmdStatus.kErrorDatabaseSignal );
             }
         return result;
         }

@@ -1,4 +1,5 @@
 using PELROBEXDotNetCore;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using ReqIFExchange.Controllers.Params;
 using ReqIFExchange.Controllers.Results;
@@ -39,7 +40,7 @@ namespace ReqIFExchange.Controllers
                 if (!System.IO.Directory.Exists(newSession.ClientContext.ReqIFDirectoryPath))
                 {
                     result = new CTTServiceErrorResult($"Cannot start the ReqIF import process. {CTTServiceError.SeeLogsMsg}",
-                                        $"Cannot start the ReqIF import process. Cannot find the ReqIF root directory at {newSession.ClientContext.ReqIFDirectoryPath}", 400, CmdStatus.FILENOTFOUND);
+                                        $"Cannot start the ReqIF import process. Cannot find the ReqIF root directory at {newSession.ClientContext.ReqIFDirectoryPath}", StatusCodes.Status400BadRequest, CmdStatus.FILENOTFOUND);
                     sessionManager.DestroySession(newSessionID);
                 }
                 else
@@ -55,7 +56,7 @@ namespace ReqIFExchange.Controllers
                             thrownErrors.Add(thrownError);
                             _logger.LogError(exception, thrownError.serverError);
                         }
-                        result = new CTTServiceErrorResult(thrownErrors, 400);
+                        result = new CTTServiceErrorResult(thrownErrors, StatusCodes.Status400BadRequest);
                         sessionManager.DestroySession(newSessionID);
                     }
                     else if (reqIFLoader.GetAllDocuments().Any())
@@ -65,7 +66,7 @@ namespace ReqIFExchange.Controllers
                     else
                     {
                         result = new CTTServiceErrorResult($"Cannot start the ReqIF import process. {CTTServiceError.SeeLogsMsg}",
-                                            $"Cannot start the ReqIF import process. Cannot find a ReqIF document in {newSession.ClientContext.ReqIFDirectoryPath}", 400, CmdStatus.FILENOTFOUND);
+                                            $"Cannot start the ReqIF import process. Cannot find a ReqIF document in {newSession.ClientContext.ReqIFDirectoryPath}", StatusCodes.Status400BadRequest, CmdStatus.FILENOTFOUND);
                         sessionManager.DestroySession(newSessionID);
                     }
                 }
@@ -75,7 +76,7 @@ namespace ReqIFExchange.Controllers
                 _logger.LogError( e, "Cannot start the ReqIF import process. An exception occurred when creating a new session.");
                 sessionManager.DestroySession(newSessionID);
                 result = new CTTServiceErrorResult("Cannot start the ReqIF import process.",
-                                        "Cannot start the ReqIF import process. An exception occurred when creating a new session.", 500,
+                                        "Cannot start the ReqIF import process. An exception occurred when creating a new session.", StatusCodes.Status500InternalServerError,
                                         CmdStatus.UNKNOWNERROR);
             }
 

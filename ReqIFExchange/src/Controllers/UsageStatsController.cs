@@ -2,6 +2,7 @@ using System;
 using System.Data.Common;
 using System.Linq;
 using PELROBEXDotNetCore;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using ReqIFExchange.Controllers.Results;
@@ -52,7 +53,7 @@ namespace ReqIFExchange.Controllers
             {
                 _logger.LogError(dbEx, $"A database error occurred when getting phone home statistics.");
                 result = new CTTServiceErrorResult($"A database error occurred when getting phone home statistics. {CTTServiceErrorResult.SeeLogsMsg}",
-                  $"A database error occurred when getting phone home statistics. {dbEx.Message}", 500, CmdStatus.DATABASEERROR);
+                  $"A database error occurred when getting phone home statistics. {dbEx.Message}", StatusCodes.Status500InternalServerError, CmdStatus.DATABASEERROR);
             }
 
             return result;

@@ -1,4 +1,5 @@
 using PELROBEXDotNetCore;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using ReqIFExchange.Properties;
 using System.Collections.Generic;
@@ -22,7 +23,7 @@ namespace ReqIFExchange.Controllers.Results
         public CTTServiceErrorResult(ICollection<CTTServiceError> errors, int? httpStatus = null)
             :base( new CTTServiceErrorList(errors))
         {
-            this.StatusCode = httpStatus ?? 500;
+            this.StatusCode = httpStatus ?? StatusCodes.Status500InternalServerError;
         }
 
         public static string SeeLogsMsg

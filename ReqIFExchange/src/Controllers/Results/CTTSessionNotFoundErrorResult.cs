@@ -1,4 +1,5 @@
 using PELROBEXDotNetCore;
+using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging;
 using ReqIFExchange.Properties;
 
@@ -13,7 +14,7 @@ namespace ReqIFExchange.Controllers.Results
                 serverError = $"{errPrefix} {ServerMessage}",
                 cmdStat = CmdStatus.INVALIDSESSION
             },
-                   401)
+                   StatusCodes.Status401Unauthorized)
         {
             logger?.LogError($"{errPrefix} {ServerMessage}");
         }

@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 
 namespace ReqIFExchange.Controllers.Results
@@ -11,7 +12,7 @@ namespace ReqIFExchange.Controllers.Results
     {
         public CTTSpawnSessionResult(string sessionID) : base(new CTTSpawnSessionResultObj { sessionID = sessionID })
         {
-            StatusCode = 200;
+            StatusCode = StatusCodes.Status200OK;
         }
     }
 }

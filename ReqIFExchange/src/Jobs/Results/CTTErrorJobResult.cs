@@ -1,5 +1,6 @@
 using System;
 using PELROBEXDotNetCore;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using ReqIFExchange.Controllers.Results;
 
@@ -28,5 +29,5 @@ public class CTTErrorJobResult : ITTJobResult
 	/// <summary>
 	/// Every error result is sent with HTTP 500, whatever CmdStatus it holds.
 	/// </summary>
-	public IActionResult CreateResponse() => new CTTServiceErrorResult( Errors.errors, 500 );
+	public IActionResult CreateResponse() => new CTTServiceErrorResult( Errors.errors, StatusCodes.Status500InternalServerError );
 }
